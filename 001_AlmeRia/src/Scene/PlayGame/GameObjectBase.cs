@@ -1,0 +1,7 @@
+using Microsoft.Xna.Framework;
+using AlmeRia.Utility;
+using AlmeRia.Utility.Model3D;
+
+namespace AlmeRia.Scene.PlayGame
+{
+}

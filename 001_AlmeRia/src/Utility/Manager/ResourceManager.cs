@@ -1,0 +1,9 @@
+using Microsoft.Xna.Framework;
+using GameLib;
+using AlmeRia.Utility.Manager;
+using AlmeRia.Utility.Component;
+using AlmeRia.Utility.Model3D;
+
+namespace AlmeRia.Utility.Manager
+{
+}
