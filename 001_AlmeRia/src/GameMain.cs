@@ -39,6 +39,7 @@ namespace AlmeRia
         private StorageManager          storagemanager;
         private LoadingScene            loadscene;
         private FadeComponent           fade;
+        private bool                    rootmenu;
 
         //セーブ用のフラグ
         private bool                    IsSaveorLoad;
@@ -64,11 +65,12 @@ namespace AlmeRia
         //----------------------------------------------------------
         //
         //［ 機能 ］コンストラクタ
-        //［ 引数 ］なし
+        //［ 引数 ］args:起動引数（rootmenu でルートメニューから開始）
         //
         //----------------------------------------------------------
-        public GameMain()
+        public GameMain( params string[] args )
         {
+            rootmenu = Array.IndexOf( args, "rootmenu" ) >= 0;
             graphics = new GraphicsDeviceManager( this );
             Content.RootDirectory = "Content";
 
@@ -135,7 +137,7 @@ namespace AlmeRia
             //----------------------/
             //タイトルシーンへ       /
             //----------------------/
-            scenemanager.ChangeScene( new TitleScene( scenemanager ), false, false );
+            scenemanager.ChangeScene( rootmenu ? (Hound.Scene.Scene)new RootMenu( scenemanager ) : new TitleScene( scenemanager ), false, false );
 
             // base.Initialize runs after all components are added, so each one gets its own
             // Initialize call.
@@ -174,6 +176,7 @@ namespace AlmeRia
 
             //サインアウト時のイベントを登録
             SignedInGamer.SignedOut += new EventHandler<SignedOutEventArgs>( SignedInGamer_SignedOut );
+            NetworkSession.InviteAccepted += new EventHandler<InviteAcceptedEventArgs>( SessionInviteAcceptedEventHandler );
             loadscene = new LoadingScene( scenemanager );
             scenemanager.LoadingScreen = loadscene;
             // The loading scene is created here rather than in Initialize, once content can be
@@ -219,6 +222,12 @@ namespace AlmeRia
             graphics.GraphicsDevice.Clear( Color.Black );
 
             base.Draw( gameTime );
+
+            // レンダーターゲットの内容を画面へ描画
+            graphics.GraphicsDevice.SetRenderTarget( 0, null );
+            spritefill.ResetResource( rendertarget.GetTexture() );
+            spritefill.DestRect = new Rectangle( 0, 0, (int)ScreenWidth, (int)ScreenHeight );
+            spritelayer.Draw( gameTime, spritefill );
         }
         
         //----------------------------------------------------------

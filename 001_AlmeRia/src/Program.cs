@@ -31,7 +31,7 @@ namespace AlmeRia
         static void Main( string[] args )
         {
             // The using block disposes the game and its graphics resources when Run returns.
-            using( GameMain game = new GameMain() )
+            using( GameMain game = new GameMain( args ) )
             {
                 game.Run();
             }

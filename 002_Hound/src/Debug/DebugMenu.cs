@@ -99,9 +99,8 @@ namespace Hound.Debug
         /// <summary>メニューの起動,終了を行います</summary>
         public override void Update(GameTime gameTime)
         {
-            // Resets selection if entries were removed; a value equal to Count still passes this
-            // check, and selecting it makes OnSelectEntry throw.
-            if (selectedEntry > Entries.Count)
+            // Resets selection if entries were removed.
+            if (selectedEntry >= Entries.Count)
             {
                 selectedEntry = 0;
             }

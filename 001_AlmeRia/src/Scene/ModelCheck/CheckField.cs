@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Audio;
 using AlmeRia.Scene.PlayGame;
-using AlmeRia.Utility.Input;
 using AlmeRia.Utility.Model3D;
 
 

@@ -518,7 +518,7 @@ namespace AlmeRia.Scene.PlayGame
 				{
 					// With the trap off the shoulder button sets one; with it ready, an element
 					// button fires it.
-					if(this.m_GameTrap.State == TRAPSTATE.OFF)
+					if(this.m_GameTrap.State == TRAPSTATE.NONE)
 					{
 						if(gamepad.IsPressedTrigger(Buttons.RightShoulder))
 						{

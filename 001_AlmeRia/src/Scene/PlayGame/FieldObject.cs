@@ -623,10 +623,6 @@ namespace AlmeRia.Scene.PlayGame
                     break;
                 }
             }
-
-            // Clearing this lets callers see that no load is pending. Join must hold a local copy,
-            // because this field can become null while a caller is using it.
-            m_LoadThread = null;
         }
 
         // 初期化

@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 
 using AlmeRia.Utility.Model3D;
-using AlmeRia.Const;
 
 namespace AlmeRia.Scene.PlayGame
 {

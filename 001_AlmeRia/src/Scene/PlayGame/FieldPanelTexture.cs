@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 
-using AlmeRia.Const;
 
 namespace AlmeRia.Scene.PlayGame
 {

@@ -56,6 +56,7 @@ namespace AlmeRia.Scene.PlayGame
 		MISUMI = 0,		// ミスミ
 		SUFIA,			// スフィア
 		TETORA,			// テトラ
+		NONE,			// なし
 	}
 
 	/// <summary>

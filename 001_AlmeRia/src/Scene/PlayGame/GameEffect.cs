@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 
-using AlmeRia.Const;
 using AlmeRia.Utility;
 using AlmeRia.Utility.Primitive3D;
 using AlmeRia.Utility.Model3D;

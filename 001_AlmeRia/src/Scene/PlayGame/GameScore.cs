@@ -5,11 +5,7 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using GmLib;
-using GmLib.Input;
-using GmLib.Misc;
 using AlmeRia.Utility.Sprite;
-using AlmeRia.Utility.Scene;
 
 namespace AlmeRia.Scene.PlayGame
 {
@@ -350,12 +346,9 @@ namespace AlmeRia.Scene.PlayGame
             else
             {
                 // ボーナステーブル抜けたら 1 秒ごとに 150 加算
-                if (m_TimeBonus.Seconds > m_OldTime.Seconds)
+                if ((int)m_TimeBonus.TotalSeconds > (int)m_OldTime.TotalSeconds)
                 {
-                    // Uses the Seconds component (0-59), not TotalSeconds. When the minute rolls
-                    // over, Seconds drops, so that second pays nothing. Example: 12 to 13 adds
-                    // 150; 59 to 0 adds 0.
-                    AddScore(150 * (m_TimeBonus.Seconds - m_OldTime.Seconds), SCORETYPE.TIME);
+                    AddScore(150 * ((int)m_TimeBonus.TotalSeconds - (int)m_OldTime.TotalSeconds), SCORETYPE.TIME);
                 }
             }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Hound.Scene;
-using Hound.Control;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
@@ -1087,7 +1086,7 @@ namespace AlmeRia.Scene.PlayGame
                     float distancemin = float.MaxValue;
                     for ( int pitm = 0; pitm < GAMEENEMYMAX; ++pitm )
                     {
-                        if ( m_EnemyWork[pitm].Enable )
+                        if ( m_EnemyWork[pitm].Enable && !((BaseGameEnemy)m_EnemyWork[pitm].Chara).Suicide )
                         {
                             if ( m_Trap.Collision.Intersects( m_EnemyWork[pitm].Chara.Collision ) )
                             {

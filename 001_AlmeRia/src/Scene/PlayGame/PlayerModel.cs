@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using GmLib.Misc;
 using AlmeRia.Utility.Model3D;
 
 namespace AlmeRia.Scene.PlayGame

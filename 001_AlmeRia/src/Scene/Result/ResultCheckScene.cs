@@ -13,7 +13,6 @@ using AlmeRia.Scene.Title;
 using AlmeRia.Utility;
 using AlmeRia.Utility.Sprite;
 using AlmeRia.Utility.Component;
-using AlmeRia.Utility.Serialize;
 
 namespace AlmeRia.Scene.Result
 {

@@ -10,19 +10,14 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Storage;
-using GameLib.GameTalk;
 
 using AlmeRia.Utility;
 using AlmeRia.Utility.Manager;
-using AlmeRia.Utility.Collision;
 using AlmeRia.Utility.Component;
-using AlmeRia.Utility.Scene;
 using AlmeRia.Utility.Sprite;
 using AlmeRia.Utility.Model3D;
 using AlmeRia.Scene.PlayGame;
 
-using Hound.Flag;
-using Hound.Exception;
 using Hound.Scene;
 
 namespace AlmeRia.Scene.Result

@@ -76,11 +76,11 @@ namespace AlmeRia.Utility.Component
         {
             switch (type)
             {
-                case MotorType.LEFT:
+                case MotorType.Left:
                     leftMotor = level;
                     leftTime = time;
                     break;
-                case MotorType.RIGHT:
+                case MotorType.Right:
                 default:
                     rightMotor = level;
                     rightTime = time;

@@ -13,43 +13,6 @@ using Microsoft.Xna.Framework.Storage;
 namespace AlmeRia.Utility.Manager
 {
     /// <summary>
-    /// マルチネットワーク状態
-    /// </summary>
-    public enum NetworkStateType
-    {
-        //未初期化
-        Initial,
-        Lobby,
-        //ゲーム中
-        PlayGame,
-        //セッション破棄準備中
-        Cleanup,
-        //切断
-        Disconnect,
-        //セッションタグなし
-        GamerTagError,
-        //致命的なエラーまたは例外
-        Error,
-    };
-}
-namespace AlmeRia.Utility.Manager
-{
-    /// <summary>
-    /// セッション確保時の役割
-    /// </summary>
-    public enum ConnectType
-    {
-        //無効
-        Invalid,
-        //ゲーム管理
-        Server,
-        //ゲーマー
-        Client,
-    }
-}
-namespace AlmeRia.Utility.Manager
-{
-    /// <summary>
     /// PCギア混合型の接続をサポートするガワクラス
     /// GamerServiceコンポーネントを忘れずインポート
     /// </summary>

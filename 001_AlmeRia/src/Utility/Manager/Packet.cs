@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using GameLib;
 using AlmeRia.Utility.Component;
 using AlmeRia.Utility.Model3D;
 

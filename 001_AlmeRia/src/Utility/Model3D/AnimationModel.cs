@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using GmLib.Misc;
 using GmLib.Graphics;
 
 namespace AlmeRia.Utility.Model3D

@@ -6,14 +6,8 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Storage;
 using AlmeRia.Utility;
-using AlmeRia.Utility.Extend;
-using AlmeRia.Utility.StateManagement;
 using AlmeRia.Utility.Manager;
 using AlmeRia.Utility.Sprite;
-using AlmeRia.Utility.Gamepad;
-using AlmeRia.Utility.Input;
-using AlmeRia.Utility.Randam;
-using AlmeRia.Utility.Mediaplayer;
 using AlmeRia.Utility.Model3D;
 
 namespace AlmeRia.Utility.Primitive3D

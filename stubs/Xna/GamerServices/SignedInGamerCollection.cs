@@ -1,0 +1,13 @@
+// Stand-in for XNA 3.1's Microsoft.Xna.Framework.GamerServices.SignedInGamerCollection.
+using System.Collections.Generic;
+
+namespace Microsoft.Xna.Framework.GamerServices
+{
+    public sealed class SignedInGamerCollection : GamerCollection<SignedInGamer>
+    {
+        internal SignedInGamerCollection(IList<SignedInGamer> list)
+            : base(list)
+        {
+        }
+    }
+}
