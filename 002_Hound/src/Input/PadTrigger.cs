@@ -35,14 +35,6 @@ namespace Hound.Input
         }
 
 
-        /// <summary>今の状態を今回と前回の状態にして、初めのフレームに押下が出ないようにします</summary>
-        public override void Initialize()
-        {
-            current = GamePad.GetState(playerindex);
-            last = current;
-            base.Initialize();
-        }
-
         /// <summary>パッドの状態を更新します</summary>
         public override void Update(GameTime gameTime)
         {

@@ -33,7 +33,6 @@ namespace GmLib.Graphics
         //-----------------------------------------------
         public TimeSpan Totaltime { get; set; }         // 総再生時間
         public List<Keyframe> Keyframes { get; set; }   // キーフレーム
-        internal Boolean IsOptimized { get { return m_BoneKeys != null; } }
 
         //-----------------------------------------------
         // コンストラクタ

@@ -39,12 +39,6 @@ namespace GmLib.Graphics
         //-----------------------------------------------
         public void Update(AnimationClip clip, ref TimeSpan time, Matrix[] transforms)
         {
-            // 最適化されていないクリップはこのモデルに合わせる
-            if (!clip.IsOptimized)
-            {
-                clip.OptimizeModel(m_Model);
-            }
-
             // 再生する時間を決める
             TimeSpan current;
             if (IsLoop)
