@@ -353,13 +353,12 @@ namespace AlmeRia
         void LoadEvent()
         {
             storagemanager.LoadData();
+            // IsLoad is set before the flags are cleared, which stops CheckSaveData from
+            // loading again.
+            IsLoad = true;
             IsSaveorLoad = false;
             fade.FadeType = FadeType.FadeIn;
             SaveLoadThread = null;
-
-            // IsLoad is set last, after the flags are cleared, which stops CheckSaveData from
-            // loading again.
-            IsLoad = true;
         }
 
         //----------------------------------------------------------
