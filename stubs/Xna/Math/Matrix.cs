@@ -34,13 +34,6 @@ namespace Microsoft.Xna.Framework
             return FromNumerics(N.Matrix4x4.CreatePerspectiveFieldOfView(fieldOfView, aspectRatio, nearPlaneDistance, farPlaneDistance));
         }
 
-        public static Matrix Invert(Matrix matrix)
-        {
-            N.Matrix4x4 result;
-            N.Matrix4x4.Invert(matrix.ToNumerics(), out result);
-            return FromNumerics(result);
-        }
-
         public static Matrix Lerp(Matrix matrix1, Matrix matrix2, float amount)
         {
             return FromNumerics(N.Matrix4x4.Lerp(matrix1.ToNumerics(), matrix2.ToNumerics(), amount));
