@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -101,19 +102,8 @@ namespace Hound.Scene
         {
             Update(gametime);
 
-            List<GameComponent> list = new List<GameComponent>();
-            foreach (IGameComponent component in components)
-            {
-                GameComponent updateable = component as GameComponent;
-                if (updateable != null) { list.Add(updateable); }
-            }
             // 同じ順番のものは追加した順に更新します
-            list.Sort(delegate(GameComponent a, GameComponent b)
-            {
-                int result = a.UpdateOrder.CompareTo(b.UpdateOrder);
-                return result != 0 ? result : components.IndexOf(a).CompareTo(components.IndexOf(b));
-            });
-            foreach (GameComponent component in list)
+            foreach (GameComponent component in components.OfType<GameComponent>().OrderBy(c => c.UpdateOrder).ToList())
             {
                 if (component.Enabled) { component.Update(gametime); }
             }
@@ -123,19 +113,8 @@ namespace Hound.Scene
         {
             Draw(gametime);
 
-            List<DrawableGameComponent> list = new List<DrawableGameComponent>();
-            foreach (IGameComponent component in components)
-            {
-                DrawableGameComponent drawable = component as DrawableGameComponent;
-                if (drawable != null) { list.Add(drawable); }
-            }
             // 同じ順番のものは追加した順に描画します
-            list.Sort(delegate(DrawableGameComponent a, DrawableGameComponent b)
-            {
-                int result = a.DrawOrder.CompareTo(b.DrawOrder);
-                return result != 0 ? result : components.IndexOf(a).CompareTo(components.IndexOf(b));
-            });
-            foreach (DrawableGameComponent component in list)
+            foreach (DrawableGameComponent component in components.OfType<DrawableGameComponent>().OrderBy(c => c.DrawOrder).ToList())
             {
                 if (component.Visible) { component.Draw(gametime); }
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -67,13 +68,7 @@ namespace Hound.Graphics.Sprite
         /// <summary>Priority 順 (同じなら追加順) に並べたレイヤーの一覧を作ります</summary>
         private List<Layer> SortedLayers()
         {
-            List<Layer> list = new List<Layer>(layers);
-            list.Sort(delegate(Layer a, Layer b)
-            {
-                int result = a.Priority.CompareTo(b.Priority);
-                return result != 0 ? result : layers.IndexOf(a).CompareTo(layers.IndexOf(b));
-            });
-            return list;
+            return layers.OrderBy(layer => layer.Priority).ToList();
         }
     }
 }
