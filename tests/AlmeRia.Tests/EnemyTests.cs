@@ -32,6 +32,14 @@ namespace AlmeRia.Tests
                 FldObjPackage[] placed = new FldObjPackage[4];
                 PlayGame.Field<FieldObject>(scene, "m_FieldObject").WritePackage(placed);
                 Assert.Equal(3, placed.Count(p => p.type != FLDOBJTYPE.無効));
+                // Each placed object's model, the one FieldObject loads for its type and element, is drawn.
+                Dictionary<FldObjData, Model> models = DataList.FldObjInitList.ToDictionary(i => i.data, i => (Model)null);
+                foreach (FldObjPackage p in placed.Where(p => p.type != FLDOBJTYPE.無効))
+                {
+                    FldObjData data = FldObjData.Create(models, p.type, p.elem);
+                    string path = DataList.FldObjInitList.Single(i => i.data.Equals(data)).path;
+                    game.TickUntil(() => game.Output.Contains(path + " "), path);
+                }
             }
         }
 

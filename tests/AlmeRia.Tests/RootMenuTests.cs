@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using AlmeRia.Scene.ModelCheck;
 using AlmeRia.Scene.Result;
@@ -69,7 +67,7 @@ namespace AlmeRia.Tests
         }
 
         [Fact]
-        public void ModelCheckCyclesCharacterBothWays()
+        public void ModelCheckCyclesObjectAndCharacterBothWays()
         {
             using (GameDriver game = OpenMenu())
             {
@@ -79,26 +77,39 @@ namespace AlmeRia.Tests
                 game.Press('8');
                 game.Ticks(1);
                 game.Press('A');
-                ModelCheckScene scene = game.WaitScene<ModelCheckScene>();
+                game.WaitScene<ModelCheckScene>();
                 game.TickUntil(() => Screen(game).Contains("\"OBJECT\""), "object mode");
+                // The shoulders cycle the object model: the first, the next, back, and back again wraps to the last.
+                Shows(game, "Model/Object/baketu/baketu_are");
+                game.Press('E');
+                Shows(game, "Model/Object/candole/candole");
+                game.Press('Q');
+                Shows(game, "Model/Object/baketu/baketu_are");
+                game.Press('Q');
+                Shows(game, "Model/Object/ice/ice");
                 // The right trigger goes OBJECT -> FIELD -> CHARA.
                 game.Press('e');
                 game.TickUntil(() => Screen(game).Contains("\"FIELD\""), "field mode");
                 game.Press('e');
                 game.TickUntil(() => Screen(game).Contains("\"CHARA\""), "chara mode");
 
-                // Placeholder models have no meshes, so which character shows is read from the scene.
-                List<CheckChara> charas = (List<CheckChara>)typeof(ModelCheckScene)
-                    .GetField("m_CharaWork", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(scene);
-                Func<string> shown = () => string.Join(",", Enumerable.Range(0, charas.Count).Where(i => charas[i].AnimModel.Visible));
-                Assert.Equal("0", shown());
+                // The same for the character body: the player, Sufia, back, and the wrap to Misumi.
+                Shows(game, "Model/Chara/player/player_body");
                 game.Press('E');
-                game.TickUntil(() => shown() == "1", "next character");
+                Shows(game, "Model/Chara/sufia/sufia_body");
                 game.Press('Q');
-                game.TickUntil(() => shown() == "0", "previous character");
+                Shows(game, "Model/Chara/player/player_body");
                 game.Press('Q');
-                game.TickUntil(() => shown() == (charas.Count - 1).ToString(), "wrap to the last character");
+                Shows(game, "Model/Chara/misumi/misumi_body");
             }
+        }
+
+        /// <summary>Runs until the screen shows the model, alone of its kind (object or character).</summary>
+        private static void Shows(GameDriver game, string model)
+        {
+            string kind = model.Substring(0, model.IndexOf('/', "Model/".Length) + 1);
+            game.TickUntil(() => Screen(game).Contains(model + " ")
+                && Regex.Matches(Screen(game), Regex.Escape(kind)).Count == 1, model);
         }
 
         [Fact]

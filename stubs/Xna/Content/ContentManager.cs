@@ -130,7 +130,7 @@ namespace Microsoft.Xna.Framework.Content
                     effect.Name = name;
                     return effect;
                 case "Model":
-                    return MakeModel(entry, name);
+                    return MakeModel(entry, name, device);
                 default:
                     if (entry.Value == null)
                     {
@@ -141,9 +141,11 @@ namespace Microsoft.Xna.Framework.Content
         }
 
         /// <summary>
-        /// Bones as listed (identity transforms), no meshes, and the Tag deserialized into tagType.
+        /// Bones as listed (identity transforms), one blank mesh named after the asset's last path part on bone 0,
+        /// with one mesh part of one vertex drawn by the entry's effect (else a BasicEffect), and the Tag
+        /// deserialized into tagType.
         /// </summary>
-        private static Model MakeModel(PlaceholderEntry entry, string name)
+        private static Model MakeModel(PlaceholderEntry entry, string name, GraphicsDevice device)
         {
             PlaceholderBone[] boneEntries = entry.Bones ?? new PlaceholderBone[0];
             List<ModelBone> bones = new List<ModelBone>();
@@ -158,7 +160,15 @@ namespace Microsoft.Xna.Framework.Content
                     bones[i].Parent = bones[boneEntries[i].Parent];
                 }
             }
-            Model model = new Model(name, bones, new List<ModelMesh>());
+            List<ModelMesh> meshes = new List<ModelMesh>();
+            Model model = new Model(name, bones, meshes);
+            Effect effect = entry.Techniques == null && entry.Parameters == null ? new BasicEffect(device, null)
+                : new Effect(device, entry.Techniques ?? new string[0], entry.Parameters ?? new string[0]);
+            ModelMeshPart part = new ModelMeshPart();
+            part.NumVertices = 1;
+            part.Effect = effect;
+            meshes.Add(new ModelMesh(model, device, name.Substring(name.LastIndexOf('/') + 1), bones[0],
+                new List<Effect> { effect }, new List<ModelMeshPart> { part }));
             if (entry.TagType != null && entry.Tag != null)
             {
                 model.Tag = JsonSerializer.Deserialize(entry.Tag.Value.GetRawText(), ResolveType(entry.TagType), PlaceholderList.Options);

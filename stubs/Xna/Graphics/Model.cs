@@ -1,5 +1,5 @@
-// Stand-in for XNA 3.1's Microsoft.Xna.Framework.Graphics.Model: a bone tree with identity transforms, no
-// meshes for a placeholder, and the Tag its placeholder entry gives.
+// Stand-in for XNA 3.1's Microsoft.Xna.Framework.Graphics.Model: a bone tree with identity transforms, one
+// blank mesh for a placeholder, and the Tag its placeholder entry gives.
 using System.Collections.Generic;
 
 namespace Microsoft.Xna.Framework.Graphics

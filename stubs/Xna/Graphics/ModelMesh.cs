@@ -1,5 +1,5 @@
 // Stand-in for XNA 3.1's Microsoft.Xna.Framework.Graphics.ModelMesh, ModelMeshPart and their collections.
-// Placeholder models have no meshes; a mesh's Draw would show its model's asset name on the screen.
+// A placeholder model has one blank mesh; its Draw shows the model's asset name on the screen.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
