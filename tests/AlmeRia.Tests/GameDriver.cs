@@ -49,6 +49,13 @@ namespace AlmeRia.Tests
             Game.Tick();
         }
 
+        /// <summary>Queues keys for the pad's next frame, e.g. "(ew)" for keys held together, and runs it.</summary>
+        public void Press(string keys)
+        {
+            lock (m_Keys.Keys) { foreach (char key in keys) { m_Keys.Keys.Enqueue(key); } }
+            Game.Tick();
+        }
+
         /// <summary>Runs frames until done holds; scene loads run on their own thread, so the bound is time.</summary>
         public void TickUntil(Func<bool> done, string what, int seconds = 20)
         {

@@ -65,6 +65,35 @@ namespace AlmeRia.Tests
         }
 
         [Fact]
+        public void RightTriggerHeldWithTheStickRunsTwiceAsFar()
+        {
+            using (GameDriver game = new GameDriver("rootmenu"))
+            {
+                PlayGameScene scene = PlayGame.Start(game);
+                object work = PlayGame.Field<object>(scene, "m_PlayerWork");
+                GamePlayer player = (GamePlayer)work.GetType().GetProperty("Chara").GetValue(work);
+
+                // KeyProc sets the speed from the pad with no acceleration: RUN_SPEED a frame, twice
+                // that with the right trigger held. The scene's PadMonitor updates after the scene,
+                // so KeyProc sees the keys a frame late: each is held three frames, the last measured.
+                Func<string, bool, float> hold = (keys, boost) =>
+                {
+                    game.Press(keys);
+                    game.Press(keys);
+                    Vector2 from = player.Pos;
+                    game.Press(keys);
+                    Assert.Equal(boost, player.Boost);
+                    return (player.Pos - from).Length();
+                };
+                float run = hold("w", false);
+                float boosted = hold("(ew)", true);
+                Assert.Equal(run, hold("w", false), 3);
+                Assert.True(run > 0f);
+                Assert.Equal(2f * run, boosted, 3);
+            }
+        }
+
+        [Fact]
         public void FieldObjectLoadThreadStaysJoinableOnceFinished()
         {
             FieldObject objects = new FieldObject();
