@@ -36,13 +36,8 @@ namespace AlmeRia.Tests
         {
             using (GameDriver game = new GameDriver())
             {
-                game.WaitScene<TitleScene>();
-                game.TickUntil(() => game.Output.Contains("Image/Title/rogo_pessstart"), "press start");
-                game.Press('S');
-                game.TickUntil(() => game.Output.Contains("Image/Title/rogo_help"), "title menu");
-                game.Ticks(120);
-                game.Press('2');
-                game.Ticks(10);
+                // Game Start, Help.
+                OpenTitleMenu(game, 1);
                 game.Press('A');
                 game.WaitScene<HelpScene>();
                 game.TickUntil(() => game.Output.Contains("Image/Help/01_KeyConfig"), "help page on screen");
