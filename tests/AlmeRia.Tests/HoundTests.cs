@@ -45,7 +45,13 @@ namespace AlmeRia.Tests
             {
                 Messages.Add(arg.Type + (arg.padstate.IsPress(Buttons.X) ? " X" : ""));
             }
-            public override void Update(GameTime gametime) { IsInit = true; }
+            /// <summary>Added to the UIManager on this adapter's first update.</summary>
+            public ProbeAdapter Next;
+            public override void Update(GameTime gametime)
+            {
+                if (Next != null) { UIManager.AddTask(Next); }
+                IsInit = true;
+            }
             public override void Draw(GameTime gametime, SpriteBatch sprite) { }
         }
 
@@ -189,6 +195,17 @@ namespace AlmeRia.Tests
                 game.Press('X');
                 game.Ticks(2);
                 Assert.Equal(new[] { "OnInput X", "OnInput" }, adapter.Messages);
+
+                // An adapter added in the first pass into a slot freed before it gets its update in
+                // the pass for new adapters, and there adds one more.
+                ProbeAdapter later = new ProbeAdapter();
+                ui.AddTask(later);
+                game.Ticks(1);
+                adapter.IsEnable = false;
+                ProbeAdapter third = new ProbeAdapter();
+                later.Next = new ProbeAdapter { Next = third };
+                game.Ticks(2);
+                Assert.True(third.IsEnable && third.IsInit);
             }
         }
 

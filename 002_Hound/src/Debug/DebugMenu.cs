@@ -186,9 +186,7 @@ namespace Hound.Debug
 
             SpriteBatch.End();
 
-            // Base Update is called from Draw, so child components update a second time each
-            // frame.
-            base.Update(gameTime);
+            base.Draw(gameTime);
         }
     }
 }

@@ -172,8 +172,8 @@ namespace Hound.UI
                 {
                     // Adapters queued this frame that have not finished initializing get an
                     // immediate input pass and update, so they respond on the frame they were
-                    // added.
-                    foreach (UISceneAdapter adapter in addUpdate)
+                    // added. The pass runs over a copy, as an adapter may add another here.
+                    foreach (UISceneAdapter adapter in addUpdate.ToArray())
                     {
                         if (!adapter.IsInit)
                         {
