@@ -61,6 +61,22 @@ namespace AlmeRia.Tests
                 trap.SetTrap(enemy.Pos);
                 trap.BootTrap(ELEMENT.FIRE);
                 game.TickUntil(() => trap.State == TRAPSTATE.NONE && PlayGame.Enemies(scene)[0] != enemy, "trap and suicide over");
+                // The boot motion passed 20% of its length on one of those frames.
+                Assert.Contains("audio: play 03_15SE_Trap1", game.Output);
+            }
+        }
+
+        [Fact]
+        public void EnemiesOnOnePointArePushedApart()
+        {
+            using (GameDriver game = new GameDriver("rootmenu"))
+            {
+                PlayGameScene scene = PlayGame.Start(game);
+                BaseGameEnemy[] enemies = PlayGame.Enemies(scene);
+                enemies[1].Pos = enemies[0].Pos;
+                typeof(PlayGameScene).GetMethod("CalcCollision_Enemy_Enemy", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(scene, null);
+                Assert.False(float.IsNaN(enemies[0].Pos.X) || float.IsNaN(enemies[1].Pos.X));
+                Assert.Equal(enemies[0].Collision.Radius + enemies[1].Collision.Radius, (enemies[0].Pos - enemies[1].Pos).Length(), 3);
             }
         }
 
@@ -131,6 +147,15 @@ namespace AlmeRia.Tests
                         score.ScoreTimeBonus(frame);
                     }
                     Assert.Equal(DataList.TimeTable.Sum(t => t.score) + 150 * 60, score.ScoreTime);
+                }
+                using (GameScore score = new GameScore(game.Game))
+                {
+                    // A hitch of 3:31 passes the first two thresholds in one frame; both pay.
+                    score.Initialize();
+                    TimeSpan hitch = new TimeSpan(0, 3, 31);
+                    score.ScoreTimeBonus(new GameTime(TimeSpan.Zero, hitch, TimeSpan.Zero, hitch));
+                    score.ScoreTimeBonus(new GameTime(TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero));
+                    Assert.Equal(DataList.TimeTable[0].score + DataList.TimeTable[1].score, score.ScoreTime);
                 }
             }
         }

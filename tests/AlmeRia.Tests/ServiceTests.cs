@@ -111,6 +111,11 @@ namespace AlmeRia.Tests
                     + " [" + texts["btn_yes"] + "] [" + texts["btn_no"] + "]", game.Output);
                 // The first button (the focused one) drops the profile need of every player.
                 Assert.False(players.PlayerInfo[0].NeedGamerTag);
+
+                // The fourth slot is checked too.
+                players.PlayerInfo[3] = new PlayerInfo(PlayerIndex.Two);
+                players.PlayerInfo[3].NeedGamerTag = true;
+                game.TickUntil(() => game.Output.Contains("sign-in: 4"), "the fourth slot's sign-in");
             }
         }
 

@@ -28,8 +28,8 @@ namespace AlmeRia.Utility
         /// <summary>文字列</summary>
         public string String
         {
-            // Only the first dispstring.Length sprites are refreshed and placed; sprites past that
-            // keep whatever texture they had from a longer earlier string.
+            // Only the first dispstring.Length sprites are placed; sprites past that lose their
+            // texture, so nothing of a longer earlier string stays drawn.
             get { return  dispstring; }
             set {
                 // バッファあふれ
@@ -41,8 +41,8 @@ namespace AlmeRia.Utility
 
                 // An unmapped character gives the sprite a null texture, which leaves a blank
                 // cell.
-                for (int i = 0; i < dispstring.Length; i++)
-                    m_SprChara[i].ResetResource(m_Resource[value[i]]);
+                for (int i = 0; i < m_SprChara.Length; i++)
+                    m_SprChara[i].ResetResource(i < dispstring.Length ? m_Resource[value[i]] : null);
             }
         }
 

@@ -325,6 +325,10 @@ namespace AlmeRia.Scene.PlayGame
 			}
 			this.m_TexList.Clear();
 			this.m_TexList = null;
+
+			this.m_ContentManager.Unload();
+			this.m_ContentManager.Dispose();
+			this.m_ContentManager = null;
 		}
 		/// <summary>
 		/// 更新

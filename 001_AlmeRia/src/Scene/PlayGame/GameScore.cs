@@ -318,9 +318,9 @@ namespace AlmeRia.Scene.PlayGame
         //-----------------------------------------------
         private bool OverTimeBonus(ref TimeSpan check)
         {
-            // True only on the call where bonus time first reaches check, so a threshold pays once
-            // even though the time stays past it.
-            return (m_TimeBonus >= check && m_OldTime < check);
+            // True once bonus time has reached check; the caller then moves on to the next
+            // threshold, so each one pays once even though the time stays past it.
+            return (m_TimeBonus >= check);
         }
 
         //-----------------------------------------------

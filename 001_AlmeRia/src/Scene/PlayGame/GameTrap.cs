@@ -175,6 +175,7 @@ namespace AlmeRia.Scene.PlayGame
 			// The play amount is read before the animation updates, so the 0.2 check below spots
 			// the frame on which it crosses 0.2.
 			float playamount = m_AnimModel.PlayAmount;
+			m_AnimModel.Update(gametime);
 
 			switch (m_Phase)
 			{
@@ -207,7 +208,6 @@ namespace AlmeRia.Scene.PlayGame
 					break;
 			}
 
-			m_AnimModel.Update(gametime);
 			m_AnimModel.Visible = true;
 
 			return true;

@@ -1025,9 +1025,8 @@ namespace AlmeRia.Scene.PlayGame
                                     float lengththr = pot.Collision.Radius + pit.Collision.Radius;
 
                                     // If the two positions coincide, posdiff has zero length and
-                                    // Normalize yields NaN components, which would spread into
-                                    // both positions.
-                                    posdiff.Normalize();
+                                    // Normalize would yield NaN, so they are pushed apart along X.
+                                    if ( lengthcur > 0f ) posdiff.Normalize(); else posdiff = new Vector2( 1f, 0f );
 
                                     //　お互い押し合う
                                     pot.Pos = pot.Pos + posdiff * ( ( lengththr - lengthcur ) / 2 );

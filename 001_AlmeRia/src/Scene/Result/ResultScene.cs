@@ -285,9 +285,11 @@ namespace AlmeRia.Scene.Result
 			m_ScoreObject.Destroy();
 			m_ScoreField.Destroy();
 			m_ScoreTime.Destroy();
+			m_ScoreTotal.Destroy();
 			m_ScoreObject = null;
 			m_ScoreField = null;
 			m_ScoreTime = null;
+			m_ScoreTotal = null;
 			m_TimeMinute.Destroy();
 			m_TimeSecond.Destroy();
 			m_TimeMinute = null;

@@ -144,7 +144,7 @@ namespace AlmeRia.Utility.Component
                 {
                     IsFade = true;
                     // Clamps at fadeTime; if FadeTime is lowered below the current level the fade
-                    // just stops, leaving a level that can give an alpha above 255.
+                    // just stops, and the alpha stays at 255.
                     fadelevel += gameTime.ElapsedGameTime.Milliseconds;
                     if( fadelevel > fadeTime )
                     {
@@ -185,9 +185,9 @@ namespace AlmeRia.Utility.Component
         /// <returns></returns>
         private int GetAlphaTex()
         {
-            // Linear level to alpha: with fadeTime 1000, a level of 500 gives 127. A fadeTime of
-            // zero divides by zero.
-            return (int)(255f / fadeTime * fadelevel );
+            // Linear level to alpha: with fadeTime 1000, a level of 500 gives 127; a level above
+            // fadeTime gives 255. A fadeTime of zero divides by zero.
+            return (int)MathHelper.Clamp( 255f / fadeTime * fadelevel, 0f, 255f );
         }
 
 

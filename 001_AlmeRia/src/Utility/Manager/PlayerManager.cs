@@ -131,7 +131,7 @@ namespace AlmeRia.Utility.Manager
                 int needindex = 0;
 
                 // プレイヤー初期化チェック
-                for (PlayerIndex i = (PlayerIndex)0; i < PlayerIndex.Four; i++)
+                for (PlayerIndex i = (PlayerIndex)0; i <= PlayerIndex.Four; i++)
                 {
                     // プレイヤ－がセットされ，かつ，接続チェックされていないコントローラー
                     if (playerlist[(int)i] != null &&

@@ -95,7 +95,7 @@ namespace AlmeRia.Utility.Manager
                     {
                         try
                         {
-                            FileStream sr = File.Open(filename, FileMode.Open, FileAccess.Read);
+                            using FileStream sr = File.Open(filename, FileMode.Open, FileAccess.Read);
                             XmlSerializer serializer = new XmlSerializer(typeof(AlmeRia.Save.SaveData));
                             System.Xml.XmlReader r = System.Xml.XmlReader.Create(sr);
                             // CanDeserialize checks that the root element matches SaveData, so an
@@ -132,7 +132,7 @@ namespace AlmeRia.Utility.Manager
                     {
                         File.Delete(filename);
                     }
-                    FileStream sr = File.Open(filename, FileMode.Create, FileAccess.Write);
+                    using FileStream sr = File.Open(filename, FileMode.Create, FileAccess.Write);
                     XmlSerializer serializer = new XmlSerializer(typeof(AlmeRia.Save.SaveData));
                     serializer.Serialize(sr, data);
                     sr.Close();

@@ -117,6 +117,9 @@ namespace AlmeRia.Utility.Model3D
 
             // ボーンの初期状態をコピーしておく
             mdl.CopyAbsoluteBoneTransformsTo(m_CurTransforms);
+            // Until an animation is set the bones hold this initial pose, so a draw before then
+            // still places the meshes.
+            BoneTransforms();
 
             // キーの分解オプション付け加え
             m_KeyDecmDefault = decompose;

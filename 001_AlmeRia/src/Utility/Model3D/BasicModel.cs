@@ -85,14 +85,15 @@ namespace AlmeRia.Utility.Model3D
 
 					//--- メッシュに入っている各エフェクトに対して、カメラ情報を設定
 					foreach ( BasicEffect effect in mesh.Effects ) {
-						// With lighting disabled, the effects keep whatever lighting state they
-						// already had.
+						// With lighting disabled, the effects have their lighting turned off.
 						if ( m_EnableLight ) {
 							effect.EnableDefaultLighting();
 							if ( m_EnableLightDirection ) {
 								effect.DirectionalLight0.Direction = m_LightDirection0;
 								effect.DirectionalLight1.Direction = m_LightDirection1;
 							}
+						} else {
+							effect.LightingEnabled = false;
 						}
 						if ( m_EnableAlpha ) {
 							// Alpha is only pushed when enabled; otherwise the effect keeps its

@@ -38,9 +38,10 @@ namespace AlmeRia.Utility.Model3D
 			set
 			{
 				m_ColBox = value;
-				// Assigning Box sets the type but leaves m_Center and m_Radius unchanged. A later
-				// Center or MinMax set rebuilds the box from those stored values, not from the
-				// assigned box.
+				// The centre and half-extent are kept from the assigned box, so a later Center or
+				// MinMax set rebuilds the box from it.
+				m_Center = (value.Max + value.Min) * 0.5f;
+				m_Radius = (value.Max - value.Min) * 0.5f;
 				m_Type = (int)CollisionType.Box;
 			}
 		}

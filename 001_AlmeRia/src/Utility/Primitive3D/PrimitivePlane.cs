@@ -119,12 +119,15 @@ namespace AlmeRia.Utility.Primitive3D
         /// </summary>
         public virtual void Destroy()
         {
-			// This only drops references and does not dispose the device resources. Draw called
+			// The device resources are disposed, the texture is left to its owner. Draw called
 			// after Destroy would hit null fields.
+			m_VertexBuffer.Dispose();
 			m_VertexBuffer = null;
 
+            m_VertexDeclaration.Dispose();
             m_VertexDeclaration = null;
 
+            m_BasicEffect.Dispose();
             m_BasicEffect = null;
 
             m_Texture = null;

@@ -84,10 +84,12 @@ namespace AlmeRia.Utility.Primitive3D
         //----------------------------------------------------------
         public virtual void Destroy()
         {
-            // Only the references are dropped; the effect, declaration and buffer are not disposed
-            // here.
+            // The effect, declaration and buffer are disposed before their references are dropped.
+            m_VertexBuffer.Dispose();
             m_VertexBuffer = null;
+            m_VertexDeclaration.Dispose();
             m_VertexDeclaration = null;
+            m_BasicEffect.Dispose();
             m_BasicEffect = null;
             m_GraphicsDevice = null;
         }
