@@ -45,7 +45,7 @@ namespace AlmeRia.Tests
             {
                 Messages.Add(arg.Type + (arg.padstate.IsPress(Buttons.X) ? " X" : ""));
             }
-            /// <summary>Added to the UIManager on this adapter's first update.</summary>
+            /// <summary>Added to the UIManager when this adapter updates.</summary>
             public ProbeAdapter Next;
             public override void Update(GameTime gametime)
             {
