@@ -76,93 +76,75 @@ namespace AlmeRia.Scene.Credit
 			// makes MainProc and MainDraw throw.
 			m_CreditList = new CreditData[49];
 
-			int offset = 0;
-
-			// Each line's start time is its ms value plus offset. Offset stays 0 throughout, so
-			// the literal times are the schedule. Lines inside a group are 500 ms apart, and gaps
-			// of 1000 to 3500 ms separate the groups.
-			m_CreditList[0]  = CreateCreditData( 500+offset, "Main Planner");
-			m_CreditList[1]  = CreateCreditData(1000+offset, "  AOKI HANA");
-			m_CreditList[2]  = CreateCreditData(1500+offset, "  KUDO MEI");
+			// Each line's start time is its ms value. Lines inside a group are 500 ms apart, and
+			// gaps of 1000 to 3500 ms separate the groups.
+			m_CreditList[0]  = CreateCreditData( 500, "Main Planner");
+			m_CreditList[1]  = CreateCreditData(1000, "  AOKI HANA");
+			m_CreditList[2]  = CreateCreditData(1500, "  KUDO MEI");
 
 
-			offset = offset; 
-			m_CreditList[3]  = CreateCreditData(3000+offset, "Sub Planner");
-			m_CreditList[4]  = CreateCreditData(3500+offset, "  SORAMAME");
+			m_CreditList[3]  = CreateCreditData(3000, "Sub Planner");
+			m_CreditList[4]  = CreateCreditData(3500, "  SORAMAME");
 
-			offset = offset; 
-			m_CreditList[5]  = CreateCreditData(5000+offset, "Programmer");
-			m_CreditList[6]  = CreateCreditData(5500+offset, "  PIKOPON");
+			m_CreditList[5]  = CreateCreditData(5000, "Programmer");
+			m_CreditList[6]  = CreateCreditData(5500, "  PIKOPON");
 
-			offset = offset; 
-			m_CreditList[7]  = CreateCreditData(7000+offset, "Character Designer");
-			m_CreditList[8]  = CreateCreditData(7500+offset, "  AOKI HANA");
+			m_CreditList[7]  = CreateCreditData(7000, "Character Designer");
+			m_CreditList[8]  = CreateCreditData(7500, "  AOKI HANA");
 
-			offset = offset; 
-			m_CreditList[9]  = CreateCreditData( 9000+offset, "Enemy Designer");
-			m_CreditList[10] = CreateCreditData( 9500+offset, "  KUDO MEI");
+			m_CreditList[9]  = CreateCreditData( 9000, "Enemy Designer");
+			m_CreditList[10] = CreateCreditData( 9500, "  KUDO MEI");
 
-			offset = offset; 
-			m_CreditList[11] = CreateCreditData(11000+offset, "Model Designer");
-			m_CreditList[12] = CreateCreditData(11500+offset, "  AOKI HANA");
-			m_CreditList[13] = CreateCreditData(12000+offset, "  KUDO MEI");
-			m_CreditList[14] = CreateCreditData(12500+offset, "  MORI SAKI");
-			m_CreditList[15] = CreateCreditData(13000+offset, "  ITO NANA");
-			m_CreditList[16] = CreateCreditData(13500+offset, "  ONO RIKA");
-			m_CreditList[17] = CreateCreditData(14000+offset, "  UEDA AYA");
-			m_CreditList[18] = CreateCreditData(14500+offset, "  SAITO MAI");
-			m_CreditList[19] = CreateCreditData(15000+offset, "  HARA KANA");
+			m_CreditList[11] = CreateCreditData(11000, "Model Designer");
+			m_CreditList[12] = CreateCreditData(11500, "  AOKI HANA");
+			m_CreditList[13] = CreateCreditData(12000, "  KUDO MEI");
+			m_CreditList[14] = CreateCreditData(12500, "  MORI SAKI");
+			m_CreditList[15] = CreateCreditData(13000, "  ITO NANA");
+			m_CreditList[16] = CreateCreditData(13500, "  ONO RIKA");
+			m_CreditList[17] = CreateCreditData(14000, "  UEDA AYA");
+			m_CreditList[18] = CreateCreditData(14500, "  SAITO MAI");
+			m_CreditList[19] = CreateCreditData(15000, "  HARA KANA");
 
-			m_CreditList[20] = CreateCreditData(15500+offset, "Kazan Designer");
-			m_CreditList[21] = CreateCreditData(16000+offset, "  UEDA AYA");
+			m_CreditList[20] = CreateCreditData(15500, "Kazan Designer");
+			m_CreditList[21] = CreateCreditData(16000, "  UEDA AYA");
 
-			m_CreditList[22] = CreateCreditData(16500+offset, "Mizu Designer");
-			m_CreditList[23] = CreateCreditData(17000+offset, "  ONO RIKA");
+			m_CreditList[22] = CreateCreditData(16500, "Mizu Designer");
+			m_CreditList[23] = CreateCreditData(17000, "  ONO RIKA");
 
-			offset = offset; 
-			m_CreditList[24] = CreateCreditData(18500+offset, "Motion Designer");
-			m_CreditList[25] = CreateCreditData(19000+offset, "  AOKI HANA");
-			m_CreditList[26] = CreateCreditData(19500+offset, "  KUDO MEI");
-			m_CreditList[27] = CreateCreditData(20000+offset, "  MORI SAKI");
-			m_CreditList[28] = CreateCreditData(20500+offset, "  ITO NANA");
+			m_CreditList[24] = CreateCreditData(18500, "Motion Designer");
+			m_CreditList[25] = CreateCreditData(19000, "  AOKI HANA");
+			m_CreditList[26] = CreateCreditData(19500, "  KUDO MEI");
+			m_CreditList[27] = CreateCreditData(20000, "  MORI SAKI");
+			m_CreditList[28] = CreateCreditData(20500, "  ITO NANA");
 
-			offset = offset; 
-			m_CreditList[29] = CreateCreditData(21500+offset, "HUD Designer");
-			m_CreditList[30] = CreateCreditData(22000+offset, "  AOKI HANA");
-			m_CreditList[31] = CreateCreditData(22500+offset, "  KUDO MEI");
+			m_CreditList[29] = CreateCreditData(21500, "HUD Designer");
+			m_CreditList[30] = CreateCreditData(22000, "  AOKI HANA");
+			m_CreditList[31] = CreateCreditData(22500, "  KUDO MEI");
 
-			offset = offset; 
-			m_CreditList[32] = CreateCreditData(24000+offset, "Design Adviser");
-			m_CreditList[33] = CreateCreditData(24500+offset, "  ZEPHYR OKADA");
-			m_CreditList[34] = CreateCreditData(25000+offset, "  ELDER MURATA");
+			m_CreditList[32] = CreateCreditData(24000, "Design Adviser");
+			m_CreditList[33] = CreateCreditData(24500, "  ZEPHYR OKADA");
+			m_CreditList[34] = CreateCreditData(25000, "  ELDER MURATA");
 
-			offset = offset; 
-			m_CreditList[35] = CreateCreditData(26500+offset, "Sound");
-			m_CreditList[36] = CreateCreditData(27000+offset, "  KANEDA SHO");
+			m_CreditList[35] = CreateCreditData(26500, "Sound");
+			m_CreditList[36] = CreateCreditData(27000, "  KANEDA SHO");
 
-			offset = offset; 
-			m_CreditList[37] = CreateCreditData(28500+offset, "Localizer");
-			m_CreditList[38] = CreateCreditData(29000+offset, "  FUJITA KEN");
+			m_CreditList[37] = CreateCreditData(28500, "Localizer");
+			m_CreditList[38] = CreateCreditData(29000, "  FUJITA KEN");
 
-			offset = offset; 
-			m_CreditList[39] = CreateCreditData(30500+offset, "Debug Chief");
-			m_CreditList[40] = CreateCreditData(31000+offset, "  ITO NANA");
+			m_CreditList[39] = CreateCreditData(30500, "Debug Chief");
+			m_CreditList[40] = CreateCreditData(31000, "  ITO NANA");
 
-			offset = offset; 
-			m_CreditList[41] = CreateCreditData(32000+offset, "Debug");
-			m_CreditList[42] = CreateCreditData(32500+offset, "  Sample Academy Student");
+			m_CreditList[41] = CreateCreditData(32000, "Debug");
+			m_CreditList[42] = CreateCreditData(32500, "  Sample Academy Student");
 
-			offset = offset; 
-			m_CreditList[43] = CreateCreditData(34500+offset, "Cooperation");
-			m_CreditList[44] = CreateCreditData(35000+offset, "  Sample Academy");
+			m_CreditList[43] = CreateCreditData(34500, "Cooperation");
+			m_CreditList[44] = CreateCreditData(35000, "  Sample Academy");
 
-			offset = offset; 
-			m_CreditList[45] = CreateCreditData(37500+offset, "Produce");
-			m_CreditList[46] = CreateCreditData(38000+offset, "  Groovy Mama");
+			m_CreditList[45] = CreateCreditData(37500, "Produce");
+			m_CreditList[46] = CreateCreditData(38000, "  Groovy Mama");
 
-			offset = offset; 
-			m_CreditList[47] = CreateCreditData(41000+offset, "PRESENT BY");
-			m_CreditList[48] = CreateCreditData(41500+offset, "  Example Studio co.,inc.");
+			m_CreditList[47] = CreateCreditData(41000, "PRESENT BY");
+			m_CreditList[48] = CreateCreditData(41500, "  Example Studio co.,inc.");
 
 		}
 
