@@ -254,7 +254,7 @@ namespace AlmeRia.Scene.PlayGame
 
             
             //  カメラ回りの初期化
-            m_Camera.Initialize( 1280, 720 );
+            m_Camera.Initialize( (int)GameMain.ScreenWidth, (int)GameMain.ScreenHeight );
             // The camera is placed on its starting height and rotation before the final ProcCamera
             // call, so the first frame already frames the player.
             m_CamPosY = CAMERAPOSHEIGHT;
