@@ -563,18 +563,18 @@ namespace AlmeRia.Scene.PlayGame
             {
                 if ( m_EnemyWork[index].Enable )
                 {
-                    BaseGameEnemy fmalenemy = m_EnemyWork[index].Chara as BaseGameEnemy;
-                    if ( !fmalenemy.Update( gametime ) )
+                    BaseGameEnemy enemy = m_EnemyWork[index].Chara as BaseGameEnemy;
+                    if ( !enemy.Update( gametime ) )
                     {
                         // An enemy removed by SuicideEnemy leaves no field object and gives no
                         // bonus or gauge restore. Its slot is freed all the same.
-                        if ( !fmalenemy.Suicide )
+                        if ( !enemy.Suicide )
                         {
                             FLDOBJTYPE objtype = new FLDOBJTYPE();
                             ELEMENT fldobjelement = ELEMENT.NONE;
                             ELEMENT fldelement = ELEMENT.NONE;
                             Vector2 objpos = new Vector2( 0f, 0f );
-                            fmalenemy.GetFieldObjectType( out objtype, out fldobjelement, out fldelement, out objpos );
+                            enemy.GetFieldObjectType( out objtype, out fldobjelement, out fldelement, out objpos );
                             // The field object model may still be loading on m_LoadThread; waiting
                             // on it here ensures the object is complete before SetObject places
                             // it.
@@ -586,7 +586,7 @@ namespace AlmeRia.Scene.PlayGame
                             // Each successful trap kill restores 10 to the gauge. The bonus below
                             // then uses the enemy's level.
                             ProcHPGauge( 10f );
-                            m_GameScore.ScoreEnemyBonus( fmalenemy.Level );
+                            m_GameScore.ScoreEnemyBonus( enemy.Level );
                         }
                         LeaveChara( index );
                     }
