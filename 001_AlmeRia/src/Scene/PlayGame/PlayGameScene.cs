@@ -1175,9 +1175,9 @@ namespace AlmeRia.Scene.PlayGame
             }
 
             // Six counters: Sufia, Misumi and Tetora at NORMAL level, then the same three types at
-            // any other level. The chained initialisers all start at zero.
-            int numnms = 0, numnml = 0, num_tn = 0;
-            int numls = numnms, numlm = numls, numlh = numlm;
+            // any other level.
+            int numnms = 0, numnml = 0, numnmt = 0;
+            int numls = 0, numlm = 0, numlt = 0;
 
             for ( int index = 0; index < GAMEENEMYMAX; ++index )
             {
@@ -1220,10 +1220,10 @@ namespace AlmeRia.Scene.PlayGame
                         switch ( be.Level )
                         {
                         case ENEMYLEVEL.NORMAL:
-                            num_tn++;
+                            numnmt++;
                             break;
                         default:
-                            numlh++;
+                            numlt++;
                             break;
                         }
                         break;
@@ -1234,7 +1234,7 @@ namespace AlmeRia.Scene.PlayGame
             // At most one normal enemy is generated per frame, so a gap of several is closed over
             // several frames. Any type with none on the field is filled first, in the order Sufia,
             // Misumi, Tetora; only when all three are present is the type picked at random.
-            if ( (numnms + numnml + num_tn) < DataList.EnemyGenTable[m_GenEnmIdx].normal )
+            if ( (numnms + numnml + numnmt) < DataList.EnemyGenTable[m_GenEnmIdx].normal )
             {
                 //  取り合えず不足はする
                 if ( numnms == 0 )
@@ -1245,7 +1245,7 @@ namespace AlmeRia.Scene.PlayGame
                 {
                     GenerateEnemy( ENEMYTYPE.MISUMI, ENEMYLEVEL.NORMAL );
                 }
-                else if ( num_tn == 0 )
+                else if ( numnmt == 0 )
                 {
                     GenerateEnemy( ENEMYTYPE.TETORA, ENEMYLEVEL.NORMAL );
                 }
@@ -1268,7 +1268,7 @@ namespace AlmeRia.Scene.PlayGame
                     }
                 }
             }
-            else if ( (numnms + numnml + num_tn) > DataList.EnemyGenTable[m_GenEnmIdx].normal )
+            else if ( (numnms + numnml + numnmt) > DataList.EnemyGenTable[m_GenEnmIdx].normal )
             {
                 //  減らせる
                 if ( numnms > 1 )
@@ -1279,7 +1279,7 @@ namespace AlmeRia.Scene.PlayGame
                 {
                     SuicideEnemy( ENEMYTYPE.MISUMI, ENEMYLEVEL.NORMAL );
                 }
-                else if ( num_tn > 1 )
+                else if ( numnmt > 1 )
                 {
                     SuicideEnemy( ENEMYTYPE.TETORA, ENEMYLEVEL.NORMAL );
                 }
@@ -1288,10 +1288,10 @@ namespace AlmeRia.Scene.PlayGame
             // Large enemies are refilled in the order Tetora, Sufia, Misumi. A random pick that
             // lands on a type that already has two does nothing this frame, so a shortfall can
             // take several frames to close.
-            if ( (numls + numlm + numlh) < DataList.EnemyGenTable[m_GenEnmIdx].large )
+            if ( (numls + numlm + numlt) < DataList.EnemyGenTable[m_GenEnmIdx].large )
             {
                 //  取り合えず不足はする
-                if ( numlh == 0 )
+                if ( numlt == 0 )
                 {
                     GenerateEnemy( ENEMYTYPE.TETORA, ENEMYLEVEL.LARGE );
                 }
@@ -1321,7 +1321,7 @@ namespace AlmeRia.Scene.PlayGame
                         }
                         break;
                     case 2:
-                        if ( numlh < 2 )
+                        if ( numlt < 2 )
                         {
                             GenerateEnemy( ENEMYTYPE.TETORA, ENEMYLEVEL.LARGE );
                         }
@@ -1329,7 +1329,7 @@ namespace AlmeRia.Scene.PlayGame
                     }
                 }
             }
-            else if ( (numls + numlm + numlh) > DataList.EnemyGenTable[m_GenEnmIdx].large )
+            else if ( (numls + numlm + numlt) > DataList.EnemyGenTable[m_GenEnmIdx].large )
             {
                 //  減らせる（けどここは無理）
                 throw new Exception( "failed generate enemy" );
