@@ -1349,8 +1349,8 @@ namespace AlmeRia.Scene.PlayGame
             float posxr = (float)( ( m_GenEnmRand.NextDouble() - 0.5 ) * 1.9 );
             float posyr = (float)( ( m_GenEnmRand.NextDouble() - 0.5 ) * 1.9 );
 
-            float fullsq = m_Field.WorldSize / 2;
-            pos = new Vector2( fullsq * posxr, fullsq * posyr );
+            float halfsize = m_Field.WorldSize / 2;
+            pos = new Vector2( halfsize * posxr, halfsize * posyr );
 
             //  エントリー
             EntryChara( type, level, pos );
@@ -1376,8 +1376,7 @@ namespace AlmeRia.Scene.PlayGame
                         if ( suicideidx == -1 )
                         {
                             suicideidx = index;
-                            Vector2 diffpos = player.Pos - bge.Pos;
-                            lenplayadde = diffpos.Length();
+                            lenplayadde = (player.Pos - bge.Pos).Length();
                             lenplayadde = Math.Abs( lenplayadde );
                             continue;
                         }
