@@ -525,7 +525,7 @@ namespace AlmeRia.Scene.PlayGame
         /// <summary>毎フレームの処理</summary>
         private void MainProc( GameTime gametime )
         {
-            // While paused, only the Start toggle, the camera stick and the camera follow run.
+            // While paused, only the Start toggle, pad input (no trap) and the camera follow run.
             // Enemy generation, the trap, the field, all characters and collision are frozen.
             if ( ProcPause() )
             {
