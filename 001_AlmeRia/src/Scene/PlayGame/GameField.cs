@@ -322,7 +322,7 @@ namespace AlmeRia.Scene.PlayGame
 		/// <returns>更新成否</returns>
 		public bool Update(GameTime gametime)
 		{
-			bool needReposition = false;
+			bool blending = false;
 
 			for (int i = 0; i < PANELNUM; i++)
 			{
@@ -332,14 +332,14 @@ namespace AlmeRia.Scene.PlayGame
 					// The level check waits until every panel has finished blending its texture.
 					if (m_FieldModel[i][j].model.BlendAmount < 1f)
 					{
-						needReposition = true;
+						blending = true;
 					}
 				}
 			}
 
 			// The placed panel is checked first, then its four neighbours, since those counts now
 			// include the change.
-			if (!needReposition && m_ElementCheck)
+			if (!blending && m_ElementCheck)
 			{
 				// 属性チェック終了
 				m_ElementCheck = false;
@@ -593,13 +593,13 @@ namespace AlmeRia.Scene.PlayGame
 			int sameCount = 0;
 			int r = row;
 			int c = column;
-			short four = 0;
-			short five = 0;
-			short six = 0;
-			short seven = 0;
+			short woodCount = 0;
+			short fireCount = 0;
+			short waterCount = 0;
+			short earthCount = 0;
 
 			//
-			// four/five/six/sevenは上下左右に隣接する各属性パネルの数
+			// woodCount/fireCount/waterCount/earthCountは上下左右に隣接する各属性パネルの数
 			//
 
 			if (!ClampMatrix(out r, out c, row, column - 1))
@@ -608,10 +608,10 @@ namespace AlmeRia.Scene.PlayGame
 				sameCount += current == target ? 1 : 0;
 				switch (target)
 				{
-					case ELEMENT.WOOD: four++; break;
-					case ELEMENT.FIRE: five++; break;
-					case ELEMENT.WATER: six++; break;
-					case ELEMENT.EARTH: seven++; break;
+					case ELEMENT.WOOD: woodCount++; break;
+					case ELEMENT.FIRE: fireCount++; break;
+					case ELEMENT.WATER: waterCount++; break;
+					case ELEMENT.EARTH: earthCount++; break;
 				}
 			}
 			if (!ClampMatrix(out r, out c, row, column + 1))
@@ -620,10 +620,10 @@ namespace AlmeRia.Scene.PlayGame
 				sameCount += current == target ? 1 : 0;
 				switch (target)
 				{
-					case ELEMENT.WOOD: four++; break;
-					case ELEMENT.FIRE: five++; break;
-					case ELEMENT.WATER: six++; break;
-					case ELEMENT.EARTH: seven++; break;
+					case ELEMENT.WOOD: woodCount++; break;
+					case ELEMENT.FIRE: fireCount++; break;
+					case ELEMENT.WATER: waterCount++; break;
+					case ELEMENT.EARTH: earthCount++; break;
 				}
 			}
 			if (!ClampMatrix(out r, out c, row - 1, column))
@@ -632,10 +632,10 @@ namespace AlmeRia.Scene.PlayGame
 				sameCount += current == target ? 1 : 0;
 				switch (target)
 				{
-					case ELEMENT.WOOD: four++; break;
-					case ELEMENT.FIRE: five++; break;
-					case ELEMENT.WATER: six++; break;
-					case ELEMENT.EARTH: seven++; break;
+					case ELEMENT.WOOD: woodCount++; break;
+					case ELEMENT.FIRE: fireCount++; break;
+					case ELEMENT.WATER: waterCount++; break;
+					case ELEMENT.EARTH: earthCount++; break;
 				}
 			}
 			if (!ClampMatrix(out r, out c, row + 1, column))
@@ -644,10 +644,10 @@ namespace AlmeRia.Scene.PlayGame
 				sameCount += current == target ? 1 : 0;
 				switch (target)
 				{
-					case ELEMENT.WOOD: four++; break;
-					case ELEMENT.FIRE: five++; break;
-					case ELEMENT.WATER: six++; break;
-					case ELEMENT.EARTH: seven++; break;
+					case ELEMENT.WOOD: woodCount++; break;
+					case ELEMENT.FIRE: fireCount++; break;
+					case ELEMENT.WATER: waterCount++; break;
+					case ELEMENT.EARTH: earthCount++; break;
 				}
 			}
 
@@ -661,16 +661,16 @@ namespace AlmeRia.Scene.PlayGame
 				{
 					case ELEMENT.WOOD:
 						// 他属性のパネルがどれも2つ以上隣接していないときレベルアップ条件を満たす
-						up = five <= 1 && six <= 1 && seven <= 1;
+						up = fireCount <= 1 && waterCount <= 1 && earthCount <= 1;
 						break;
 					case ELEMENT.FIRE:
-						up = four <= 1 && six <= 1 && seven <= 1;
+						up = woodCount <= 1 && waterCount <= 1 && earthCount <= 1;
 						break;
 					case ELEMENT.WATER:
-						up = four <= 1 && five <= 1 && seven <= 1;
+						up = woodCount <= 1 && fireCount <= 1 && earthCount <= 1;
 						break;
 					case ELEMENT.EARTH:
-						up = four <= 1 && five <= 1 && six <= 1;
+						up = woodCount <= 1 && fireCount <= 1 && waterCount <= 1;
 						break;
 				}
 				if (up)
