@@ -37,7 +37,7 @@ namespace AlmeRia.Scene.PlayGame
 
 			/// <summary>生存フラグ</summary>
 			public bool IsLive() { return ( live ); }
-			/// <summary>位置を得る(Xは無視)</summary>
+			/// <summary>位置を得る(Yは無視)</summary>
 			public Vector2 Position() { return ( Util3D.CnvVector2(pos) ); }
 
 			/// <summary>初期化</summary>
@@ -258,7 +258,7 @@ namespace AlmeRia.Scene.PlayGame
 				Matrix tmpscale = Matrix.CreateScale(scale);
 				// Tilts the plane by -pi/2 about X so it lies flat, then spins about Y by cnt/20
 				// radians.
-				Matrix rotate = Matrix.CreateRotationX( -1.5707964f ) * Matrix.CreateRotationY(cnt/20.0f);
+				Matrix rotate = Matrix.CreateRotationX( -MathHelper.PiOver2 ) * Matrix.CreateRotationY(cnt/20.0f);
 				// Order is rotate, then scale, then translate, so the circle spins and grows about
 				// its own center.
 				plane.World = rotate * tmpscale * translate;
