@@ -10,8 +10,7 @@ namespace AlmeRia.Scene.PlayGame
     public enum PLAYERSTATE
     {
         /// <summary>
-        /// WAIT is zero, so a default PLAYERSTATE value is WAIT; WAIT and IDLE carry the same
-        /// comment, so check each use before merging them.
+        /// WAIT is zero, so a default PLAYERSTATE value is WAIT.
         /// </summary>
         WAIT = 0,           // 待機
         IDLE,               // 待機

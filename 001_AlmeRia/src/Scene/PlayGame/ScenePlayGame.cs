@@ -39,7 +39,7 @@ namespace AlmeRia.Scene.PlayGame
     public enum SCORETYPE
     {
         /// <summary>
-        /// OBJECT is zero; these values may index per-type score arrays, so keep the order.
+        /// OBJECT is zero.
         /// </summary>
         OBJECT = 0, // オブジェクト
         FIELD,      // フィールド
