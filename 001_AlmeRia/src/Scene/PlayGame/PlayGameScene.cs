@@ -254,7 +254,7 @@ namespace AlmeRia.Scene.PlayGame
 
             
             //  カメラ回りの初期化
-            m_Camera.Initialize( 1280, 720 );
+            m_Camera.Initialize( (int)GameMain.ScreenWidth, (int)GameMain.ScreenHeight );
             // The camera is placed on its starting height and rotation before the final ProcCamera
             // call, so the first frame already frames the player.
             m_CamPosY = CAMERAPOSHEIGHT;
@@ -525,7 +525,7 @@ namespace AlmeRia.Scene.PlayGame
         /// <summary>毎フレームの処理</summary>
         private void MainProc( GameTime gametime )
         {
-            // While paused, only the Start toggle, the camera stick and the camera follow run.
+            // While paused, only the Start toggle, pad input (no trap) and the camera follow run.
             // Enemy generation, the trap, the field, all characters and collision are frozen.
             if ( ProcPause() )
             {
@@ -563,18 +563,18 @@ namespace AlmeRia.Scene.PlayGame
             {
                 if ( m_EnemyWork[index].Enable )
                 {
-                    BaseGameEnemy fmalenemy = m_EnemyWork[index].Chara as BaseGameEnemy;
-                    if ( !fmalenemy.Update( gametime ) )
+                    BaseGameEnemy enemy = m_EnemyWork[index].Chara as BaseGameEnemy;
+                    if ( !enemy.Update( gametime ) )
                     {
                         // An enemy removed by SuicideEnemy leaves no field object and gives no
                         // bonus or gauge restore. Its slot is freed all the same.
-                        if ( !fmalenemy.Suicide )
+                        if ( !enemy.Suicide )
                         {
                             FLDOBJTYPE objtype = new FLDOBJTYPE();
                             ELEMENT fldobjelement = ELEMENT.NONE;
                             ELEMENT fldelement = ELEMENT.NONE;
                             Vector2 objpos = new Vector2( 0f, 0f );
-                            fmalenemy.GetFieldObjectType( out objtype, out fldobjelement, out fldelement, out objpos );
+                            enemy.GetFieldObjectType( out objtype, out fldobjelement, out fldelement, out objpos );
                             // The field object model may still be loading on m_LoadThread; waiting
                             // on it here ensures the object is complete before SetObject places
                             // it.
@@ -586,7 +586,7 @@ namespace AlmeRia.Scene.PlayGame
                             // Each successful trap kill restores 10 to the gauge. The bonus below
                             // then uses the enemy's level.
                             ProcHPGauge( 10f );
-                            m_GameScore.ScoreEnemyBonus( fmalenemy.Level );
+                            m_GameScore.ScoreEnemyBonus( enemy.Level );
                         }
                         LeaveChara( index );
                     }
@@ -1175,9 +1175,9 @@ namespace AlmeRia.Scene.PlayGame
             }
 
             // Six counters: Sufia, Misumi and Tetora at NORMAL level, then the same three types at
-            // any other level. The chained initialisers all start at zero.
-            int numnms = 0, numnml = 0, num_tn = 0;
-            int numls = numnms, numlm = numls, numlh = numlm;
+            // any other level.
+            int numnms = 0, numnml = 0, numnmt = 0;
+            int numls = 0, numlm = 0, numlt = 0;
 
             for ( int index = 0; index < GAMEENEMYMAX; ++index )
             {
@@ -1220,10 +1220,10 @@ namespace AlmeRia.Scene.PlayGame
                         switch ( be.Level )
                         {
                         case ENEMYLEVEL.NORMAL:
-                            num_tn++;
+                            numnmt++;
                             break;
                         default:
-                            numlh++;
+                            numlt++;
                             break;
                         }
                         break;
@@ -1234,7 +1234,7 @@ namespace AlmeRia.Scene.PlayGame
             // At most one normal enemy is generated per frame, so a gap of several is closed over
             // several frames. Any type with none on the field is filled first, in the order Sufia,
             // Misumi, Tetora; only when all three are present is the type picked at random.
-            if ( (numnms + numnml + num_tn) < DataList.EnemyGenTable[m_GenEnmIdx].normal )
+            if ( (numnms + numnml + numnmt) < DataList.EnemyGenTable[m_GenEnmIdx].normal )
             {
                 //  取り合えず不足はする
                 if ( numnms == 0 )
@@ -1245,7 +1245,7 @@ namespace AlmeRia.Scene.PlayGame
                 {
                     GenerateEnemy( ENEMYTYPE.MISUMI, ENEMYLEVEL.NORMAL );
                 }
-                else if ( num_tn == 0 )
+                else if ( numnmt == 0 )
                 {
                     GenerateEnemy( ENEMYTYPE.TETORA, ENEMYLEVEL.NORMAL );
                 }
@@ -1268,7 +1268,7 @@ namespace AlmeRia.Scene.PlayGame
                     }
                 }
             }
-            else if ( (numnms + numnml + num_tn) > DataList.EnemyGenTable[m_GenEnmIdx].normal )
+            else if ( (numnms + numnml + numnmt) > DataList.EnemyGenTable[m_GenEnmIdx].normal )
             {
                 //  減らせる
                 if ( numnms > 1 )
@@ -1279,7 +1279,7 @@ namespace AlmeRia.Scene.PlayGame
                 {
                     SuicideEnemy( ENEMYTYPE.MISUMI, ENEMYLEVEL.NORMAL );
                 }
-                else if ( num_tn > 1 )
+                else if ( numnmt > 1 )
                 {
                     SuicideEnemy( ENEMYTYPE.TETORA, ENEMYLEVEL.NORMAL );
                 }
@@ -1288,10 +1288,10 @@ namespace AlmeRia.Scene.PlayGame
             // Large enemies are refilled in the order Tetora, Sufia, Misumi. A random pick that
             // lands on a type that already has two does nothing this frame, so a shortfall can
             // take several frames to close.
-            if ( (numls + numlm + numlh) < DataList.EnemyGenTable[m_GenEnmIdx].large )
+            if ( (numls + numlm + numlt) < DataList.EnemyGenTable[m_GenEnmIdx].large )
             {
                 //  取り合えず不足はする
-                if ( numlh == 0 )
+                if ( numlt == 0 )
                 {
                     GenerateEnemy( ENEMYTYPE.TETORA, ENEMYLEVEL.LARGE );
                 }
@@ -1321,7 +1321,7 @@ namespace AlmeRia.Scene.PlayGame
                         }
                         break;
                     case 2:
-                        if ( numlh < 2 )
+                        if ( numlt < 2 )
                         {
                             GenerateEnemy( ENEMYTYPE.TETORA, ENEMYLEVEL.LARGE );
                         }
@@ -1329,7 +1329,7 @@ namespace AlmeRia.Scene.PlayGame
                     }
                 }
             }
-            else if ( (numls + numlm + numlh) > DataList.EnemyGenTable[m_GenEnmIdx].large )
+            else if ( (numls + numlm + numlt) > DataList.EnemyGenTable[m_GenEnmIdx].large )
             {
                 //  減らせる（けどここは無理）
                 throw new Exception( "failed generate enemy" );
@@ -1349,8 +1349,8 @@ namespace AlmeRia.Scene.PlayGame
             float posxr = (float)( ( m_GenEnmRand.NextDouble() - 0.5 ) * 1.9 );
             float posyr = (float)( ( m_GenEnmRand.NextDouble() - 0.5 ) * 1.9 );
 
-            float fullsq = m_Field.WorldSize / 2;
-            pos = new Vector2( fullsq * posxr, fullsq * posyr );
+            float halfsize = m_Field.WorldSize / 2;
+            pos = new Vector2( halfsize * posxr, halfsize * posyr );
 
             //  エントリー
             EntryChara( type, level, pos );
@@ -1376,8 +1376,7 @@ namespace AlmeRia.Scene.PlayGame
                         if ( suicideidx == -1 )
                         {
                             suicideidx = index;
-                            Vector2 diffpos = player.Pos - bge.Pos;
-                            lenplayadde = diffpos.Length();
+                            lenplayadde = (player.Pos - bge.Pos).Length();
                             lenplayadde = Math.Abs( lenplayadde );
                             continue;
                         }
