@@ -197,7 +197,7 @@ namespace AlmeRia.Scene.PlayGame
                 if (timer <= PROCCNTMAX)
                 {
                     // 出現
-                    float time = (float)timer / PROCCNTMAX;
+                    float time = timer / PROCCNTMAX;
                     time = MathHelper.Clamp(time, 0.0f, 1.0f);
 
                     // 上昇
@@ -689,8 +689,7 @@ namespace AlmeRia.Scene.PlayGame
         // 当たり判定
         public float? CheckCollision(Ray ray)
         {
-            Ray r = ray;
-            return CheckCollision(ref r);
+            return CheckCollision(ref ray);
         }
 
         public float? CheckCollision(ref Ray ray)
