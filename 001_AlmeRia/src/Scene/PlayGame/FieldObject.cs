@@ -312,7 +312,7 @@ namespace AlmeRia.Scene.PlayGame
                          * Matrix.CreateTranslation(model.Pos);
 
                     Matrix view = camera.View;
-                    Matrix pro = camera.Projection;
+                    Matrix projection = camera.Projection;
 
                     foreach (ModelMesh mesh in model.Model.Meshes)
                     {
@@ -346,7 +346,7 @@ namespace AlmeRia.Scene.PlayGame
 
                             // カメラ
                             effect.View = view;
-                            effect.Projection = pro;
+                            effect.Projection = projection;
                         }
 
                         mesh.Draw();
