@@ -342,7 +342,7 @@ namespace AlmeRia.Scene.PlayGame
                 float fangle = MathHelper.ToRadians(irand_angle);
                 // The stroll distance is 0.5 to 0.9 of a third of a panel, e.g. a 300-unit panel
                 // gives 50 to 90 units.
-                float fdistance = (float)(m_GameField.PanelSize / 3.0f * m_Strollrand.Next(5, 10)) / 10.0f;
+                float fdistance = (m_GameField.PanelSize / 3.0f * m_Strollrand.Next(5, 10)) / 10.0f;
 
                 m_Strollpoint.X = Pos.X + (float)(Math.Cos(fangle) * fdistance);
                 m_Strollpoint.Y = Pos.Y - (float)(Math.Sin(fangle) * fdistance);
