@@ -308,7 +308,7 @@ namespace AlmeRia.Scene.PlayGame
                 Vector2 vdistance = Pos - vfield_pos;
 
                 // 今の座標を基に中心からの角度を見る
-                float fcos = (float)Math.Atan2(-vdistance.Y, vdistance.X);
+                float fcentre_angle = (float)Math.Atan2(-vdistance.Y, vdistance.X);
 
                 // ある程度筋のあるストローラー
                 // 向かっていない方に90度
@@ -317,9 +317,9 @@ namespace AlmeRia.Scene.PlayGame
                 int irand_angle = m_Strollrand.Next(0, 90);
                 // The quadrant of the angle picks a 90-degree band for the random heading, which
                 // tends to send the enemy back toward the field centre rather than further out.
-                if (fcos >= 0)
+                if (fcentre_angle >= 0)
                 {
-                    if (fcos < MathHelper.PiOver2)
+                    if (fcentre_angle < MathHelper.PiOver2)
                     {
                         // 反対側
                         irand_angle += 180;
@@ -332,7 +332,7 @@ namespace AlmeRia.Scene.PlayGame
                 }
                 else
                 {
-                    if (fcos > -MathHelper.PiOver2)
+                    if (fcentre_angle > -MathHelper.PiOver2)
                     {
                         // 正方向
                         irand_angle += 90;
