@@ -316,7 +316,7 @@ namespace AlmeRia.Scene.PlayGame
                 // 向かっている方向に90度
                 int irand_angle = m_Strollrand.Next(0, 90);
                 // The quadrant of the angle picks a 90-degree band for the random heading, which
-                // tends to send the enemy back toward the field centre rather than further out.
+                // tends to send the enemy back toward its panel's centre rather than further out.
                 if (fcentre_angle >= 0)
                 {
                     if (fcentre_angle < MathHelper.PiOver2)

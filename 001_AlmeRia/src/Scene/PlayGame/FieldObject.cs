@@ -763,7 +763,7 @@ namespace AlmeRia.Scene.PlayGame
                     len = chara.Collision.Radius + obj.collision.Radius;
                     tocharavec.Normalize();
                     // Pushes the character out until the two circles just touch. Example: radii 10
-                    // and 90 with a gap of 60 gives a push of 40.
+                    // and 90 with centres 60 apart gives a push of 40.
                     chara.Pos = chara.Pos + tocharavec * ((len - dist) / 1.0f);
 
                     // 建物が外に出っ張っていた場合
