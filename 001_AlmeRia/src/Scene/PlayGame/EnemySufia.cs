@@ -308,7 +308,7 @@ namespace AlmeRia.Scene.PlayGame
                 Vector2 vdistance = Pos - vfield_pos;
 
                 // 今の座標を基に中心からの角度を見る
-                float fcos = (float)Math.Atan2(-vdistance.Y, vdistance.X);
+                float fcentre_angle = (float)Math.Atan2(-vdistance.Y, vdistance.X);
 
                 // ある程度筋のあるストローラー
                 // 向かっていない方に90度
@@ -316,10 +316,10 @@ namespace AlmeRia.Scene.PlayGame
                 // 向かっている方向に90度
                 int irand_angle = m_Strollrand.Next(0, 90);
                 // The quadrant of the angle picks a 90-degree band for the random heading, which
-                // tends to send the enemy back toward the field centre rather than further out.
-                if (fcos >= 0)
+                // tends to send the enemy back toward its panel's centre rather than further out.
+                if (fcentre_angle >= 0)
                 {
-                    if (fcos < MathHelper.PiOver2)
+                    if (fcentre_angle < MathHelper.PiOver2)
                     {
                         // 反対側
                         irand_angle += 180;
@@ -332,7 +332,7 @@ namespace AlmeRia.Scene.PlayGame
                 }
                 else
                 {
-                    if (fcos > -MathHelper.PiOver2)
+                    if (fcentre_angle > -MathHelper.PiOver2)
                     {
                         // 正方向
                         irand_angle += 90;
@@ -342,7 +342,7 @@ namespace AlmeRia.Scene.PlayGame
                 float fangle = MathHelper.ToRadians(irand_angle);
                 // The stroll distance is 0.5 to 0.9 of a third of a panel, e.g. a 300-unit panel
                 // gives 50 to 90 units.
-                float fdistance = (float)(m_GameField.PanelSize / 3.0f * m_Strollrand.Next(5, 10)) / 10.0f;
+                float fdistance = (m_GameField.PanelSize / 3.0f * m_Strollrand.Next(5, 10)) / 10.0f;
 
                 m_Strollpoint.X = Pos.X + (float)(Math.Cos(fangle) * fdistance);
                 m_Strollpoint.Y = Pos.Y - (float)(Math.Sin(fangle) * fdistance);

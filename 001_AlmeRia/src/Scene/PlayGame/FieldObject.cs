@@ -197,7 +197,7 @@ namespace AlmeRia.Scene.PlayGame
                 if (timer <= PROCCNTMAX)
                 {
                     // 出現
-                    float time = (float)timer / PROCCNTMAX;
+                    float time = timer / PROCCNTMAX;
                     time = MathHelper.Clamp(time, 0.0f, 1.0f);
 
                     // 上昇
@@ -312,7 +312,7 @@ namespace AlmeRia.Scene.PlayGame
                          * Matrix.CreateTranslation(model.Pos);
 
                     Matrix view = camera.View;
-                    Matrix pro = camera.Projection;
+                    Matrix projection = camera.Projection;
 
                     foreach (ModelMesh mesh in model.Model.Meshes)
                     {
@@ -346,7 +346,7 @@ namespace AlmeRia.Scene.PlayGame
 
                             // カメラ
                             effect.View = view;
-                            effect.Projection = pro;
+                            effect.Projection = projection;
                         }
 
                         mesh.Draw();
@@ -689,8 +689,7 @@ namespace AlmeRia.Scene.PlayGame
         // 当たり判定
         public float? CheckCollision(Ray ray)
         {
-            Ray r = ray;
-            return CheckCollision(ref r);
+            return CheckCollision(ref ray);
         }
 
         public float? CheckCollision(ref Ray ray)
@@ -764,7 +763,7 @@ namespace AlmeRia.Scene.PlayGame
                     len = chara.Collision.Radius + obj.collision.Radius;
                     tocharavec.Normalize();
                     // Pushes the character out until the two circles just touch. Example: radii 10
-                    // and 90 with a gap of 60 gives a push of 40.
+                    // and 90 with centres 60 apart gives a push of 40.
                     chara.Pos = chara.Pos + tocharavec * ((len - dist) / 1.0f);
 
                     // 建物が外に出っ張っていた場合
