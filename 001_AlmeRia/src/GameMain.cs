@@ -91,7 +91,7 @@ namespace AlmeRia
         //----------------------------------------------------------
         protected override void Initialize()
         {
-            rendertarget = new RenderTarget2D( graphics.GraphicsDevice, 1280, 720, 1,
+            rendertarget = new RenderTarget2D( graphics.GraphicsDevice, (int)ScreenWidth, (int)ScreenHeight, 1,
                                                SurfaceFormat.Bgr32, RenderTargetUsage.PreserveContents );
             spritelayer = new SpriteLayer( graphics.GraphicsDevice );
             spritefill = new SpriteFill( null );

@@ -99,7 +99,7 @@ namespace AlmeRia.Scene.Loading
             loadimage = contentmanager.Load<Texture2D>("image/loading");
             backimage = new SpriteFill(loadimage);
             // The background is stretched to a fixed 1280x720, matching the camera size set below.
-            backimage.DestRect = new Rectangle(0, 0, 1280, 720);
+            backimage.DestRect = new Rectangle(0, 0, (int)GameMain.ScreenWidth, (int)GameMain.ScreenHeight);
 
             // 文字列表示
             loadingfont = new FontObject();
@@ -121,7 +121,7 @@ namespace AlmeRia.Scene.Loading
             m_AnimModel.Pos = new Vector3(95, 0, 610);
 
             // キャラクター表示
-            m_Camera.Initialize(1280, 720);
+            m_Camera.Initialize((int)GameMain.ScreenWidth, (int)GameMain.ScreenHeight);
             m_Camera.Pos = new Vector3(0.0f, 250.0f, 1000.0f);
             m_Camera.SetTarget(Vector3.Zero);
         }

@@ -135,7 +135,7 @@ namespace AlmeRia.Scene.ModelCheck
 			m_Sphere = new PrimitiveSphere();
 
 			//	pXgeBouh
-			m_Camera.Initialize( 1280 , 720);
+			m_Camera.Initialize( (int)GameMain.ScreenWidth, (int)GameMain.ScreenHeight );
 			m_Focus = Vector3.Zero;
 			m_CamPosY = CAMERAPOSHEIGHT;
 			m_CamRotY = 0.0f;
