@@ -576,8 +576,8 @@ namespace AlmeRia.Scene.ModelCheck
 			// The camera orbits the focus at a fixed radius of 700 and at height m_CamPosY. With
 			// rotY = 0 it sits at (focus.X, posY, focus.Z + 700). With rotY = π/2 it sits at
 			// (focus.X + 700, posY, focus.Z).
-			pos.X = (float)(Math.Sin( (double)m_CamRotY ) * CAMERAPOSLENGTH);
-			pos.Z = (float)(Math.Cos( (double)m_CamRotY ) * CAMERAPOSLENGTH);
+			pos.X = (float)(Math.Sin( m_CamRotY ) * CAMERAPOSLENGTH);
+			pos.Z = (float)(Math.Cos( m_CamRotY ) * CAMERAPOSLENGTH);
 			pos.X += m_Focus.X;
 			pos.Z += m_Focus.Z;
 			m_Camera.Pos = pos;
