@@ -457,8 +457,8 @@ namespace AlmeRia.Scene.ModelCheck
 			//
 			if( m_ChangeMode == MODE.OBJECT ) {
 				//	êOçLf[^
-				ELEMENT	elm = m_ObjElm;
-				int		nid = m_ObjIdx;
+				ELEMENT	prevElm = m_ObjElm;
+				int		prevIdx = m_ObjIdx;
 				//	Qü¹ÎÌÝè
 				if( m_PadMonitor.IsPressedTrigger( Buttons.A ) ) {
 					m_ObjElm = ELEMENT.WOOD;
@@ -491,7 +491,7 @@ namespace AlmeRia.Scene.ModelCheck
 						m_ObjIdx = m_FldObjTypeList.Length - 1;
                     }
 				}
-				if( elm != m_ObjElm || nid != m_ObjIdx ) {
+				if( prevElm != m_ObjElm || prevIdx != m_ObjIdx ) {
 					SetFieldObject();
 				}
 				//	gåâTCYÏX
@@ -507,7 +507,7 @@ namespace AlmeRia.Scene.ModelCheck
 			//	ÎÊtB[h
 			//
 			if( m_ChangeMode == MODE.FIELD ) {
-				int		nid = m_FldIdx;
+				int		prevIdx = m_FldIdx;
 				//	L£LbNàferbNX
 				if( m_PadMonitor.IsPressedTrigger( Buttons.RightShoulder ) ) {
 					m_FldIdx ++;
@@ -524,7 +524,7 @@ namespace AlmeRia.Scene.ModelCheck
 				}
 				// Change is called only when the index moved, so the panel keeps its state while
 				// the shoulders are idle.
-				if( nid != m_FldIdx ) {
+				if( prevIdx != m_FldIdx ) {
 					m_Field.Change( m_FldElmTypeList[m_FldIdx] );
 				}
 				// Only object mode shows a scale, so the scale text is cleared in the other modes.
@@ -535,7 +535,7 @@ namespace AlmeRia.Scene.ModelCheck
 			//	ÎÊLN^[b
 			//
 			if( m_ChangeMode == MODE.CHARA ) {
-				int		nid = m_MdlIdx;
+				int		prevIdx = m_MdlIdx;
 				//	L£LbNàferbNX
 				if( m_PadMonitor.IsPressedTrigger( Buttons.RightShoulder ) ) {
 					m_MdlIdx ++;
@@ -552,7 +552,7 @@ namespace AlmeRia.Scene.ModelCheck
 				}
 				// Visibility is recomputed only when the index changes. Exactly one character is
 				// visible at a time, matching the state set up in Initialize.
-				if( nid != m_MdlIdx ) {
+				if( prevIdx != m_MdlIdx ) {
 					for( int i = 0; i < m_CharaWork.Count; i++ ) {
 						m_CharaWork[i].AnimModel.Visible = i == m_MdlIdx;
                     }
