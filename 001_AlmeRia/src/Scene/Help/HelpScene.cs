@@ -73,17 +73,16 @@ namespace AlmeRia.Scene.Help
         {
             // Paging always starts from the first page, KEY.
             m_Page = 0;
-            m_ContentManager = new ContentManager( base.Game.Services, "Content" );
+            m_ContentManager = new ContentManager( Game.Services, "Content" );
 
-            PlayerManager manager = base.Game.Services.GetService( typeof( PlayerManager ) ) as PlayerManager;
+            PlayerManager manager = Game.Services.GetService( typeof( PlayerManager ) ) as PlayerManager;
             // Only the first player's pad pages through help; it is looked up from the
             // PlayerManager service, so that service and its first entry must exist before this
             // scene starts.
-            m_PadMonitor = new PadMonitor( base.Game, manager.PlayerInfo[ 0 ].Index );
+            m_PadMonitor = new PadMonitor( Game, manager.PlayerInfo[ 0 ].Index );
             Components.Add( m_PadMonitor );
 
-            var ci = CultureInfo.CurrentCulture;
-            var lang = ci.TwoLetterISOLanguageName;
+            var lang = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
             // Japanese cultures get the _J images and every other language falls back to the _E
             // images; both branches must add every page, or the sprite setup below throws on a
             // missing key.
@@ -123,7 +122,7 @@ namespace AlmeRia.Scene.Help
             }
             SetVisiblePage( m_Page );
 
-            m_SpriteLayer = new SpriteLayer( base.GraphicsDevice );
+            m_SpriteLayer = new SpriteLayer( GraphicsDevice );
             // The layer holds exactly one sprite per page.
             m_SpriteLayer.Capacity = (int)HELPPAGE.Count;
             m_SpriteLayer.Entry( m_SprHelp.Values.ToArray() );
