@@ -37,7 +37,7 @@ namespace AlmeRia
         private MenuEntry ResultEntry;
         // クレジット画面の項目
         private MenuEntry CreditEntry;
-        // プレーすて一ジ画面の項目
+        // プレーステージ画面の項目
         private MenuEntry PlayGameEntry;
         // モデルチェック画面の項目
         private MenuEntry ModelCheckEntry;

@@ -28,7 +28,7 @@ namespace AlmeRia.Scene.Loading
         /// entries; the table size must match that count.
         /// </summary>
         private AnimeInfo[] AnimeTable = new AnimeInfo[65];
-        // アニ目カーソル
+        // アニメカーソル
         private int animecursor = 0;
         // アニメタイマ
         private int animetimer = 0;
