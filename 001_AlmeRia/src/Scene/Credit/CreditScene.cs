@@ -66,7 +66,7 @@ namespace AlmeRia.Scene.Credit
 
 			m_TexBG = m_ContentManager.Load<Texture2D>("Image/Title/start_0");
 			m_SprBG = new SpriteFill(m_TexBG);
-			m_SprBG.DestRect = new Rectangle(0,0,1280,720);
+			m_SprBG.DestRect = new Rectangle(0,0,(int)GameMain.ScreenWidth,(int)GameMain.ScreenHeight);
 			m_SprBG.LayerDepth = 1.0f;
 
 			m_SpriteLayer = new SpriteLayer(GraphicsDevice);
