@@ -135,44 +135,44 @@ namespace AlmeRia.Scene.PlayGame
 			this.m_Zenmai.Initialize(param.Content);
 
 			// モデル・アニメーション設定
-			((AnimationModel)this.m_AnimModel).Initialize(
+			this.m_AnimModel.Initialize(
 				DataList.PlayerData.DATABODY,
 				true, MDLLAYER.M8_ANIMCHARA
 			);
-			((AnimationModel)this.m_AnimModel).EntryAnimation(
+			this.m_AnimModel.EntryAnimation(
 				DataList.PlayerData.MOTIONWAIT,
 				DataList.PlayerData.DATAWAIT
 			);
-			((AnimationModel)this.m_AnimModel).EntryAnimation(
+			this.m_AnimModel.EntryAnimation(
 				DataList.PlayerData.MOTIONIDLE,
 				DataList.PlayerData.DATAIDLE
 			);
-			((AnimationModel)this.m_AnimModel).EntryAnimation(
+			this.m_AnimModel.EntryAnimation(
 				DataList.PlayerData.MOTIONWALK,
 				DataList.PlayerData.DATAWALK
 			);
-			((AnimationModel)this.m_AnimModel).EntryAnimation(
+			this.m_AnimModel.EntryAnimation(
 				DataList.PlayerData.MOTIONRUN,
 				DataList.PlayerData.DATARUN
 			);
-			((AnimationModel)this.m_AnimModel).EntryAnimation(
+			this.m_AnimModel.EntryAnimation(
 				DataList.PlayerData.MOTIONTRAP,
 				DataList.PlayerData.DATATRAP
 			);
-			((AnimationModel)this.m_AnimModel).EntryAnimation(
+			this.m_AnimModel.EntryAnimation(
 				DataList.PlayerData.MOTIONATTACK,
 				DataList.PlayerData.DATAATTACK
 			);
-			((AnimationModel)this.m_AnimModel).EntryAnimation(
+			this.m_AnimModel.EntryAnimation(
 				DataList.PlayerData.MOTIONDAMAGE,
 				DataList.PlayerData.DATADAMAGE
 			);
-			((AnimationModel)this.m_AnimModel).EntryAnimation(
+			this.m_AnimModel.EntryAnimation(
 				DataList.PlayerData.MOTIONDIE,
 				DataList.PlayerData.DATADIE
 			);
 
-			((AnimationModel)this.m_AnimModel).SetAnimation(DataList.PlayerData.MOTIONWAIT);
+			this.m_AnimModel.SetAnimation(DataList.PlayerData.MOTIONWAIT);
 
 			this.EntryMap(GAMEMAPOBJECTTYPE.PLAYER);
 
