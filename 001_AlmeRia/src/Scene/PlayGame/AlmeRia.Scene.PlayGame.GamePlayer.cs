@@ -217,9 +217,6 @@ namespace AlmeRia.Scene.PlayGame
 		}
 		public override bool Update(GameTime gametime)
 		{
-			// srcspd is never used below.
-			float srcspd = this.m_AnimModel.PlayAmount;
-
 			if(this.Invincible && this.Active)
 			{
 				this.m_InvincibleCnt--;
