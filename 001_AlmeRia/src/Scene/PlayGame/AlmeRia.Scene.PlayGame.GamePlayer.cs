@@ -255,8 +255,8 @@ namespace AlmeRia.Scene.PlayGame
 		{
 			Texture2D bbTexture = this.GetBackBufferTexture(this.m_GraphicsDevice);
 			
-			var playerTexMds = this.m_AnimModel as PlayerModel;
-			playerTexMds.SetDrawParam(bbTexture, this.Stealth);
+			var playerModel = this.m_AnimModel as PlayerModel;
+			playerModel.SetDrawParam(bbTexture, this.Stealth);
 			this.m_Zenmai.model.SetDrawParam(bbTexture, this.Stealth);
 
 			// 表示
