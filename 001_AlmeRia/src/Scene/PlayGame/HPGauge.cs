@@ -14,7 +14,7 @@ namespace AlmeRia.Scene.PlayGame {
 
 		#region フィールド
 		TimeSpan m_PlayTime;
-		TimeSpan m_CurrendTime;
+		TimeSpan m_CurrentTime;
 		float m_GaugeRotate;
 		/// <summary>
 		/// The number of Update frames a jump from damage or recovery takes to slide the needle.
@@ -40,7 +40,7 @@ namespace AlmeRia.Scene.PlayGame {
 		readonly TimeSpan GAUGE_DAMAGE = new TimeSpan( 0, 0, 30 );
 		readonly TimeSpan GAUGE_RESTORE = new TimeSpan( 0, 0, 10 );
 		/// <summary>
-		/// This is the full turn of the needle; m_CurrendTime reaching this value is game over.
+		/// This is the full turn of the needle; m_CurrentTime reaching this value is game over.
 		/// </summary>
 		readonly TimeSpan GAMEOVER_TIME = new TimeSpan( 0, 3, 0 ); // 3分
 		readonly float DEGREE_MAX = 360;
@@ -57,7 +57,7 @@ namespace AlmeRia.Scene.PlayGame {
 
 		protected override void LoadContent() {
 			m_PlayTime = new TimeSpan();
-			m_CurrendTime = new TimeSpan();
+			m_CurrentTime = new TimeSpan();
 			m_GaugeRotate = 0;
 			// Starting at the full count means no slide is in progress.
 			m_GaugeLerpCnt = GAUGELERP_TIME;
@@ -196,9 +196,9 @@ namespace AlmeRia.Scene.PlayGame {
 			if ( IsBoost ) {
 				// 5倍速進める
 				TimeSpan boostSpan = new TimeSpan( ( long )( gametime.ElapsedGameTime.Ticks * 5.0f ) );
-				m_CurrendTime += boostSpan;
+				m_CurrentTime += boostSpan;
 			} else {
-				m_CurrendTime += gametime.ElapsedGameTime;
+				m_CurrentTime += gametime.ElapsedGameTime;
 			}
 
 			CalcArrow();
@@ -217,7 +217,7 @@ namespace AlmeRia.Scene.PlayGame {
 		void CalcArrow() {
 			float rotation;
 			// The fraction 0 to 1 of the three minutes maps to 0 to 2π, e.g. 90 s gives π.
-			float presentage = ( float )( m_CurrendTime.TotalMilliseconds / GAMEOVER_TIME.TotalMilliseconds );
+			float presentage = ( float )( m_CurrentTime.TotalMilliseconds / GAMEOVER_TIME.TotalMilliseconds );
 			presentage = MathHelper.Clamp( presentage, 0, 1 );
 			rotation = MathHelper.Lerp( 0, MathHelper.TwoPi, presentage );
 			if ( m_GaugeLerpCnt < GAUGELERP_TIME ) {
@@ -313,26 +313,26 @@ namespace AlmeRia.Scene.PlayGame {
 		}
 
 		void CalcRestore( ref TimeSpan value ) {
-			m_CurrendTime -= value;
+			m_CurrentTime -= value;
 
 			m_GaugeRotate = m_SprArrow.Rotation;
 			m_GaugeLerpCnt = 0;
 
 			// Recovery can push the time below zero, so it is clamped at zero.
-			if ( m_CurrendTime.Ticks < 0 ) {
-				m_CurrendTime = TimeSpan.Zero;
+			if ( m_CurrentTime.Ticks < 0 ) {
+				m_CurrentTime = TimeSpan.Zero;
 			}
 		}
 
 		void CalcDamage( ref TimeSpan value ) {
-			m_CurrendTime += value;
+			m_CurrentTime += value;
 
 			m_GaugeRotate = m_SprArrow.Rotation;
 			m_GaugeLerpCnt = 0;
 
 			// Damage beyond three minutes is capped so later recovery works from the full gauge.
-			if ( m_CurrendTime > GAMEOVER_TIME ) {
-				m_CurrendTime = GAMEOVER_TIME;
+			if ( m_CurrentTime > GAMEOVER_TIME ) {
+				m_CurrentTime = GAMEOVER_TIME;
 			}
 		}
 
@@ -361,7 +361,7 @@ namespace AlmeRia.Scene.PlayGame {
 		}
 
 		public bool IsGameOver() {
-			return m_CurrendTime >= GAMEOVER_TIME;
+			return m_CurrentTime >= GAMEOVER_TIME;
 		}
 	}
 }
