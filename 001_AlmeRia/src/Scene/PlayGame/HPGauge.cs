@@ -239,14 +239,14 @@ namespace AlmeRia.Scene.PlayGame {
 
 			float presentage;
 			// Yellow is fully visible by 30% of the dial (54 s).
-			presentage = ( float )( arrow_presentage / 0.3f );
+			presentage = ( arrow_presentage / 0.3f );
 			presentage = MathHelper.Clamp( presentage, 0, 1 );
 			m_SprGauge[ 1 ].Alpha = ( byte )MathHelper.Lerp( 0, 255, presentage );
 
 			// ゲージ色つけたり消したり計算終わり
 
 			// ランプの処理
-			presentage = ( float )( ( arrow_presentage - 0.3f ) / 0.5f );
+			presentage = ( ( arrow_presentage - 0.3f ) / 0.5f );
 			presentage = MathHelper.Clamp( presentage, 0, 1 );
 
 			float sin;
