@@ -54,7 +54,7 @@ namespace AlmeRia.Scene.PlayGame
 			this.m_TexBtns[3][1] = this.m_ContentManager.Load<Texture2D>("Image/Game/trap_earth_1");
 
 			// Offset from a 1280x720 corner, so the cluster centre sits at (1140, 590).
-			Vector2 center = new Vector2(1280f + BTNCENTER.X, 720f + BTNCENTER.Y);
+			Vector2 center = new Vector2(GameMain.ScreenWidth + BTNCENTER.X, GameMain.ScreenHeight + BTNCENTER.Y);
 
 			this.m_SprBtns[0] = new SpriteObj(this.m_TexBtns[0][0]);
 			// The four buttons form a diamond around the centre: wood below, fire right, water
