@@ -339,7 +339,7 @@ namespace AlmeRia.Scene.PlayGame
                 // only grows.
                 if (OverTimeBonus(ref DataList.TimeTable[m_TimeBonusIdx].time))
                 {
-                    AddScore((int)DataList.TimeTable[m_TimeBonusIdx].score, SCORETYPE.TIME);
+                    AddScore(DataList.TimeTable[m_TimeBonusIdx].score, SCORETYPE.TIME);
                     m_TimeBonusIdx++;
                 }
             }
