@@ -46,7 +46,7 @@ namespace AlmeRia.Scene.PlayGame
         private TimeSpan m_TimeBonus;
         /// <summary>
         /// Bonus time seen on the previous ScoreTimeBonus call; paired with m_TimeBonus to spot
-        /// when a time threshold is crossed.
+        /// when a whole second is crossed once the table is used up.
         /// </summary>
         private TimeSpan m_OldTime;
         /// <summary>
@@ -352,7 +352,7 @@ namespace AlmeRia.Scene.PlayGame
                 }
             }
 
-            // Must come after both checks so the crossing tests compare against the previous call.
+            // Must come after both checks so the per-second test compares with the previous call.
             m_OldTime = m_TimeBonus;
         }
 
