@@ -114,12 +114,11 @@ namespace Hound.Scene
         }
 
         /// <summary>シーン切り替え時の実処理を行います</summary>
-        private void LoadProcesse()
+        private void LoadProcess()
         {
             if (LoadThread != null)
             {
-                int[] pro = new int[] { LoadingThreadNo };
-                LoadThread.SetProcessorAffinity(pro);
+                LoadThread.SetProcessorAffinity(new int[] { LoadingThreadNo });
             }
 
             foreach (SceneManager.SceneFunc func in ExitFuncQueue)
@@ -170,7 +169,7 @@ namespace Hound.Scene
                 // StartScene or ExitScene has queued functions.
                 if (InitFuncQueue.Count > 0 || ExitFuncQueue.Count > 0)
                 {
-                    LoadThread = new Thread(LoadProcesse);
+                    LoadThread = new Thread(LoadProcess);
                     LoadThread.Start();
                     isLoading = true;
                 }
