@@ -7,7 +7,7 @@ namespace Hound.Graphics.Sprite
     public class Layer : IDisposable
     {
         private RenderTarget2D rendertarget;
-        private bool useRenderTaget;
+        private bool useRenderTarget;
         private SpriteBatch spritebatch;
         private SpriteManager manager;
         private int priority;
@@ -59,7 +59,7 @@ namespace Hound.Graphics.Sprite
             {
                 // Only yields a texture after a draw with a post effect has rendered into the
                 // target; otherwise null.
-                if (rendertarget != null && useRenderTaget)
+                if (rendertarget != null && useRenderTarget)
                 {
                     return rendertarget.GetTexture();
                 }
@@ -98,7 +98,7 @@ namespace Hound.Graphics.Sprite
             // The target matches the viewport size when Initialize runs; a later viewport change
             // does not resize it.
             rendertarget = new RenderTarget2D(gdevice, w, h,1,SurfaceFormat.Color);
-            useRenderTaget = false;
+            useRenderTarget = false;
         }
         /// <summary>終了処理</summary>
         ~Layer()
@@ -125,7 +125,7 @@ namespace Hound.Graphics.Sprite
                 {
                     rendertarget.Dispose();
                     rendertarget = null;
-                    useRenderTaget = false;
+                    useRenderTarget = false;
                 }
             }
         }
@@ -150,7 +150,7 @@ namespace Hound.Graphics.Sprite
             {
                 gdevice.SetRenderTarget(0, rendertarget);
                 gdevice.Clear(Color.Black);
-                useRenderTaget = true;
+                useRenderTarget = true;
             }
 
             //スプライトの描画
