@@ -156,7 +156,6 @@ namespace Hound.Debug
         public override void Draw(GameTime gameTime)
         {
             float W = GraphicsDevice.Viewport.Width;
-            float H = GraphicsDevice.Viewport.Height;
 
             Vector2 position = new Vector2(100, 150);
 
