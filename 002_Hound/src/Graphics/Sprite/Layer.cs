@@ -27,7 +27,7 @@ namespace Hound.Graphics.Sprite
             get { return priority; }
             set { priority = value; }
         }
-        /// <summary>表示、描画を行うかを表す値を取得、設定します</summary>
+        /// <summary>更新、描画を行うかを表す値を取得、設定します</summary>
         public bool IsEnable
         {
             get { return isEnable; }
@@ -39,7 +39,7 @@ namespace Hound.Graphics.Sprite
             get { return isvisible; }
             set { isvisible = value; }
         }
-        /// <summary>このレイヤーのスプライトの位置Ｘ位置オフセットを取得、設定します</summary>
+        /// <summary>このレイヤーのスプライトの位置オフセットを取得、設定します</summary>
         public Vector2 Offset
         {
             get { return offset; }
