@@ -30,7 +30,7 @@ namespace Hound.Debug
         public string Title { get; set; }
 
 
-        /// <summary>Menu クラスのインスタンスを初期化します</summary>
+        /// <summary>DebugMenu クラスのインスタンスを初期化します</summary>
         public DebugMenu(Game game)
             : base(game)
         {
@@ -96,7 +96,7 @@ namespace Hound.Debug
 
 
 
-        /// <summary>メニューの起動,終了を行います</summary>
+        /// <summary>メニュー項目の選択、実行、更新を行います</summary>
         public override void Update(GameTime gameTime)
         {
             // Resets selection if entries were removed.
