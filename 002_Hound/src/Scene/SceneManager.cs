@@ -165,8 +165,8 @@ namespace Hound.Scene
                     ActiveScene.ExitScene();
                 }
 
-                // A load starts only when work is queued; ChangeScene alone does nothing until
-                // StartScene or ExitScene has queued functions.
+                // A load starts only when work is queued, by StartScene (which ChangeScene calls)
+                // or by ExitScene.
                 if (InitFuncQueue.Count > 0 || ExitFuncQueue.Count > 0)
                 {
                     LoadThread = new Thread(LoadProcess);
