@@ -125,7 +125,7 @@ namespace AlmeRia.Scene.Result
 
 			//スプライトオブジェクト
 			m_SprResult = new SpriteFill(m_TexResult);
-			m_SprResult.DestRect = new Rectangle(0, 0, 1280, 720);
+			m_SprResult.DestRect = new Rectangle(0, 0, (int)GameMain.ScreenWidth, (int)GameMain.ScreenHeight);
 			m_SprResult.LayerDepth = 1.00f;
 			m_SprButton = new SpriteObj(m_TexButton);
 			m_SprButton.Pos = new Vector2(1050.0f, 670.0f);
@@ -191,8 +191,7 @@ namespace AlmeRia.Scene.Result
 
 					// Panels are 1050 units apart, centred on the origin, so the 5×5 grid spans
 					// -2100..2100 on X and Z.
-					Vector3 vec = new Vector3((width - 2) * 1050.0f, -35.0f, (depth- 2) * 1050.0f);
-					m_FieldPanel[depth][width].Pos = vec;
+					m_FieldPanel[depth][width].Pos = new Vector3((width - 2) * 1050.0f, -35.0f, (depth- 2) * 1050.0f);
 				}
 			}
 
@@ -208,7 +207,7 @@ namespace AlmeRia.Scene.Result
 
 			//ビュー
 			m_Camera = new ModelCamera();
-			m_Camera.Initialize(1280, 720);
+			m_Camera.Initialize((int)GameMain.ScreenWidth, (int)GameMain.ScreenHeight);
 			m_Camera.Pos = new Vector3(0.0f, 4000.0f, 7000.0f);
 			m_Camera.SetTarget(Vector3.Zero);
 			m_CamAmount = 0.0f;
@@ -425,7 +424,7 @@ namespace AlmeRia.Scene.Result
 					m_SprEvaluate.Visible = true;
 					m_EvalScale += 0.2f;
 					m_SprEvaluate.Scale = new Vector2(1.0f + (float)(Math.Sin(m_EvalScale) / 4.0));
-					// At 0.2 per frame, this is reached after 14 frames (π/4 + 14·0.2 ≈ 3.59).
+					// At 0.2 per frame, this is reached after 12 frames (π/4 + 12·0.2 ≈ 3.19).
 					if (m_EvalScale > (float)Math.PI)	//180度回転したら変形処理をストップ
 					{
 						m_SprEvaluate.Scale = new Vector2(1.0f);
