@@ -258,11 +258,11 @@ namespace AlmeRia.Scene.Title
             m_SprTitleBG1 = new SpriteFill(m_TexTitle1);
             // Both backgrounds cover a 1280x720 screen; BG2 starts transparent and is faded in by
             // the menu flow and out by the press-start flow.
-            m_SprTitleBG1.DestRect = new Rectangle(0, 0, 1280, 720);
+            m_SprTitleBG1.DestRect = new Rectangle(0, 0, (int)GameMain.ScreenWidth, (int)GameMain.ScreenHeight);
             m_SprTitleBG1.LayerDepth = 1.00f;
             m_SprTitleBG1.Alpha = 0xff;
             m_SprTitleBG2 = new SpriteFill(m_TexTitle2);
-            m_SprTitleBG2.DestRect = new Rectangle(0, 0, 1280, 720);
+            m_SprTitleBG2.DestRect = new Rectangle(0, 0, (int)GameMain.ScreenWidth, (int)GameMain.ScreenHeight);
             // Sits in front of BG1 by layer depth, so fading BG2's alpha crossfades between the
             // two images.
             m_SprTitleBG2.LayerDepth = 0.90f;
