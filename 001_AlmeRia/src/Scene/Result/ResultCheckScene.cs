@@ -85,7 +85,7 @@ namespace AlmeRia.Scene.Result
 			}
 
 			m_SprResult = new SpriteFill(m_TexResult);
-			m_SprResult.DestRect = new Rectangle(0,0,1280,720);
+			m_SprResult.DestRect = new Rectangle(0,0,(int)GameMain.ScreenWidth,(int)GameMain.ScreenHeight);
 			m_SprResult.LayerDepth = 1.0f;
 			m_SprEvaluate = new SpriteObj(m_TexEvaluate);
 			m_SprEvaluate.Pos = new Vector2(690,540);
@@ -115,11 +115,11 @@ namespace AlmeRia.Scene.Result
 					Vector2 MAP_OFFSET = new Vector2(58.0f);
 					Vector2 MAP_ADD = new Vector2(
 						BLOCK_SIZE.X, BLOCK_SIZE.Y);
-					Vector2 temp = Vector2.Zero;
-					temp.X = MAP_POS.X - MAP_HALF.X + MAP_OFFSET.X*c;
-					temp.Y = MAP_POS.Y - MAP_HALF.Y + MAP_OFFSET.Y*r;
+					Vector2 gridPos = Vector2.Zero;
+					gridPos.X = MAP_POS.X - MAP_HALF.X + MAP_OFFSET.X*c;
+					gridPos.Y = MAP_POS.Y - MAP_HALF.Y + MAP_OFFSET.Y*r;
 
-					m_SprMap[r][c].Pos = MAP_ADD + temp;
+					m_SprMap[r][c].Pos = MAP_ADD + gridPos;
 
 					m_SpriteLayer.Entry(m_SprMap[r][c]);
 				}
