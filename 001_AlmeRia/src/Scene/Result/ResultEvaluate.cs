@@ -909,13 +909,13 @@ namespace AlmeRia.Scene.Result
             /// </summary>
             private bool ChangeWild(PANEL panel, PlayGame.ELEMENT elem)
             {
-                var panel2 = PANEL.NONE;
+                var fixedPanel = PANEL.NONE;
                 switch( elem )
                 {
-                case PlayGame.ELEMENT.WOOD:  panel2 = PANEL.WOOD;  break;
-                case PlayGame.ELEMENT.FIRE:  panel2 = PANEL.FIRE;  break;
-                case PlayGame.ELEMENT.WATER: panel2 = PANEL.WATER; break;
-                case PlayGame.ELEMENT.EARTH: panel2 = PANEL.EARTH; break;
+                case PlayGame.ELEMENT.WOOD:  fixedPanel = PANEL.WOOD;  break;
+                case PlayGame.ELEMENT.FIRE:  fixedPanel = PANEL.FIRE;  break;
+                case PlayGame.ELEMENT.WATER: fixedPanel = PANEL.WATER; break;
+                case PlayGame.ELEMENT.EARTH: fixedPanel = PANEL.EARTH; break;
                 // EWILD cells must hold an element. NWILD cells may bind to empty, which rewrites
                 // them to NONE.
                 case PlayGame.ELEMENT.NONE:
@@ -928,7 +928,7 @@ namespace AlmeRia.Scene.Result
                         return false;
                     }
                     // Also the value used for an element not listed above, such as NULL.
-                    panel2 = PANEL.NONE;   
+                    fixedPanel = PANEL.NONE;   
                     break;
                 }
 
@@ -944,7 +944,7 @@ namespace AlmeRia.Scene.Result
                     {
                         // Rewriting this copy's cells means later cells of the scan compare
                         // against the fixed panel.
-                        if( this[r, c] == panel ) this[r, c] = panel2;
+                        if( this[r, c] == panel ) this[r, c] = fixedPanel;
                     }
                 }
                 return true;
