@@ -50,8 +50,8 @@ namespace AlmeRia.Utility {
 		/// <summary>
 		/// 角度を取って、2つの角度の差を求める。
 		/// </summary>
-		/// <param name="src">求める差の始め側of角度（ラジアン）</param>
-		/// <param name="dst">求める差の終わり側of角度（ラジアン）</param>
+		/// <param name="src">求める差の始め側の角度（ラジアン）</param>
+		/// <param name="dst">求める差の終わり側の角度（ラジアン）</param>
 		/// <returns>補正をした差（ラジアン）</returns>
 		public static float SubtractAngle( float src, float dst ) {
 			if ( src == dst ) {
