@@ -70,7 +70,7 @@ namespace AlmeRia.Utility.Manager
             }
 
             // プレイヤーのコントローラーをチェックし更新がある場合，新規プレイヤーとして登録する
-            for (PlayerIndex i = (PlayerIndex)0; i <= (PlayerIndex)3; i++)
+            for (PlayerIndex i = PlayerIndex.One; i <= PlayerIndex.Four; i++)
             {
                 // Only a controller holding Start or A this frame is taken; a controller that is
                 // merely connected never joins by itself.
@@ -131,7 +131,7 @@ namespace AlmeRia.Utility.Manager
                 int needindex = 0;
 
                 // プレイヤー初期化チェック
-                for (PlayerIndex i = (PlayerIndex)0; i <= PlayerIndex.Four; i++)
+                for (PlayerIndex i = PlayerIndex.One; i <= PlayerIndex.Four; i++)
                 {
                     // プレイヤ－がセットされ，かつ，接続チェックされていないコントローラー
                     if (playerlist[(int)i] != null &&
