@@ -18,7 +18,7 @@ namespace AlmeRia.Utility.Manager
         /// <summary>
         /// サインインダイアログを表示中か否か
         /// </summary>
-        bool showsigedindialog = false;
+        bool showsignedindialog = false;
 
         /// <summary>
         /// コンポーネントプロセスの開始
@@ -155,14 +155,14 @@ namespace AlmeRia.Utility.Manager
                     // Because needindex is slot plus one, the value 3 stands for the third slot;
                     // that slot, and any repeat while a dialog is flagged as open, go to the
                     // message box path instead.
-                    if (needindex != 3 && !showsigedindialog)
+                    if (needindex != 3 && !showsignedindialog)
                     {
                         // ShowSignIn is given needindex as its pane count, so it asks for one pane
                         // per slot up to the highest failing one.
                         Guide.ShowSignIn(needindex, needonline);
                         // This flag keeps the dialog from being reopened every frame while the
                         // Guide closes and the check fails again.
-                        showsigedindialog = true;
+                        showsignedindialog = true;
                     }
                     else
                     {
@@ -173,7 +173,7 @@ namespace AlmeRia.Utility.Manager
                 {
                     // Once every slot passes, the flag clears so a later sign-out can bring the
                     // dialog up again.
-                    showsigedindialog = false;
+                    showsignedindialog = false;
                 }
             }
         }
@@ -198,7 +198,7 @@ namespace AlmeRia.Utility.Manager
                 }
             }
             // Cleared in every case so the next frame may show the sign-in dialog again.
-            showsigedindialog = false;
+            showsignedindialog = false;
         }
 
         /// <summary>
