@@ -358,7 +358,7 @@ namespace AlmeRia.Utility.Model3D
             m_CurrentAnimation = String.Copy(animname);
 
             // 姿勢補間のためにマトリックス配列の内容を更新
-            Array.Copy(m_CurTransforms, m_OldTransforms, (int)Model.Bones.Count);
+            Array.Copy(m_CurTransforms, m_OldTransforms, Model.Bones.Count);
 
             // 姿勢補間の経過時間を0にする
             m_LerpTime = new TimeSpan();

@@ -49,7 +49,7 @@ namespace AlmeRia.Utility.Sprite {
 				this.SrcRect = new Rectangle( 0, 0, m_Texture.Width, m_Texture.Height );
 
 				// OriginはSrcのサイズから求める
-				Origin = new Vector2( (float)( m_Texture.Width / 2 ), (float)( m_Texture.Height / 2 ) );
+				Origin = new Vector2( m_Texture.Width / 2, m_Texture.Height / 2 );
 			}
 		}
 
