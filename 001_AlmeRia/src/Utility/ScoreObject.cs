@@ -27,7 +27,7 @@ namespace AlmeRia.Utility
         /// Setting a value swaps the digit textures right away; digits beyond the digit count are
         /// dropped, so 1234567 in 5 digits shows 34567.
         /// </summary>
-        public int Value { get { return m_Value; } set { m_Value = value; RealeseValueToSprites(value); } }
+        public int Value { get { return m_Value; } set { m_Value = value; ReleaseValueToSprites(value); } }
         public bool Shadow { get; set; }
         public bool ZeroDisp { get; set; }
 
@@ -155,7 +155,7 @@ namespace AlmeRia.Utility
         
         
 
-        void RealeseValueToSprites(int value)
+        void ReleaseValueToSprites(int value)
         {
             int val;
             // Fills digits from right to left, taking value % 10 each time; 507 in 4 digits
