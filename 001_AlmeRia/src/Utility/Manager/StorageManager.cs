@@ -16,7 +16,7 @@ namespace AlmeRia.Utility.Manager
         private readonly string savefiletitle = "MyGameProject";
         private readonly string savefilename = "MyGameSave.sav";
 
-        private bool storagePendin = false;
+        private bool storagePending = false;
         private bool storagealert = false;
 
         public bool IsSave { get; set; }
@@ -159,13 +159,13 @@ namespace AlmeRia.Utility.Manager
                 }
                 // While a selection is pending the selector is not opened again, which stops
                 // repeated prompts every frame.
-                if (!storagePendin)
+                if (!storagePending)
                 {
                     if (storage == null || !storage.IsConnected)
                     {
                         try
                         {
-                            storagePendin = true;
+                            storagePending = true;
                             // Clears the old device before asking, so the StorageDevice property
                             // returns null until the callback supplies a new one.
                             storage = null;
@@ -173,7 +173,7 @@ namespace AlmeRia.Utility.Manager
                         }
                         catch
                         {
-                            storagePendin = false;
+                            storagePending = false;
                             storage = null;
                         }
                         // Returns false right after opening the selector, because the answer
@@ -181,7 +181,7 @@ namespace AlmeRia.Utility.Manager
                         return false;
                     }
                 }
-                // storagePendin stays true after a failed pick, so this alert is reached instead
+                // storagePending stays true after a failed pick, so this alert is reached instead
                 // of the selector opening again.
                 if(storagealert)
                 {
@@ -201,7 +201,7 @@ namespace AlmeRia.Utility.Manager
             if (getstorage != null && getstorage.IsConnected)
             {
                 storage = getstorage;
-                storagePendin = false;
+                storagePending = false;
             }
             else
             {
@@ -217,7 +217,7 @@ namespace AlmeRia.Utility.Manager
             {
                 IsSave = false;
             }
-            storagePendin = false;
+            storagePending = false;
             storagealert = false;
         }
     }
