@@ -70,7 +70,7 @@ namespace AlmeRia.Utility.Component
 
         /// <summary>
         /// A new call replaces the motor's level and time instead of adding to them; any type other
-        /// than LEFT drives the right motor.
+        /// than Left drives the right motor.
         /// </summary>
         public void Set(MotorType type, float level, int time)
         {

@@ -62,7 +62,7 @@ namespace AlmeRia.Utility.Sprite {
 			String str = CheckIllegal( String );
 
 			// CheckIllegal above already uses m_Font, so a null font throws there before this
-			// check is reached.
+			// check is reached unless the string is empty.
 			if ( m_Font != null ) {
 				// 文字寄せを計算する
 				ResetOrigin( str );
