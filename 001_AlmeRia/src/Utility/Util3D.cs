@@ -11,10 +11,10 @@ namespace AlmeRia.Utility {
 		/// </summary>
 		/// <param name="src">元となる角度（ラジアン）</param>
 		/// <returns>補正をした角度（ラジアン）</returns>
-		public static float CollectAngle180( float src ) {
+		public static float CorrectAngle180( float src ) {
 			// Works from the 0 to 2π form so one subtraction is enough, e.g. 3π/2 becomes -π/2;
 			// exactly π stays π.
-			float ret = CollectAngleAbs360( src );
+			float ret = CorrectAngleAbs360( src );
 			if ( ret > MathHelper.Pi ) {
 				ret = ret - MathHelper.TwoPi;
 			}
@@ -26,7 +26,7 @@ namespace AlmeRia.Utility {
 		/// </summary>
 		/// <param name="src">元となる角度（ラジアン）</param>
 		/// <returns>補正をした角度（ラジアン）</returns>
-		public static float CollectAngle360( float src ) {
+		public static float CorrectAngle360( float src ) {
 			// The C# % keeps the sign of src, so -π/2 stays -π/2 and 5π/2 becomes π/2; the result
 			// is in (-2π, 2π).
 			return src % MathHelper.TwoPi;
@@ -37,8 +37,8 @@ namespace AlmeRia.Utility {
 		/// </summary>
 		/// <param name="src">元となる角度（ラジアン）</param>
 		/// <returns>補正をした角度（ラジアン）</returns>
-		public static float CollectAngleAbs360( float src ) {
-			float ret = CollectAngle360( src );
+		public static float CorrectAngleAbs360( float src ) {
+			float ret = CorrectAngle360( src );
 			if ( ret < 0 ) {
 				// Shifts negative remainders up by 2π, e.g. -π/2 becomes 3π/2, giving a range of 0
 				// up to 2π.

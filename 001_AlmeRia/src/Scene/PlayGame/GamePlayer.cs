@@ -330,9 +330,9 @@ namespace AlmeRia.Scene.PlayGame
 			if(calcang.HasValue)
 			{
 				// The angle turns a quarter of the remaining difference each frame, then is
-				// wrapped by CollectAngle180.
+				// wrapped by CorrectAngle180.
 				float plus = prevAng + ((Util3D.SubtractAngle(prevAng, calcang.Value)) / 4);
-				this.Angle = Util3D.CollectAngle180(plus);
+				this.Angle = Util3D.CorrectAngle180(plus);
 			}
 		}
 
