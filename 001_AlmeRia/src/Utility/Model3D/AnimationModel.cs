@@ -355,7 +355,7 @@ namespace AlmeRia.Utility.Model3D
             m_AnimationTime = new TimeSpan();
 
             // アニメーション名を記憶
-            m_CurrentAnimation = String.Copy(animname);
+            m_CurrentAnimation = animname;
 
             // 姿勢補間のためにマトリックス配列の内容を更新
             Array.Copy(m_CurTransforms, m_OldTransforms, Model.Bones.Count);
