@@ -23,13 +23,13 @@ namespace AlmeRia.Scene.ModelCheck
 	/// </summary>
 	internal class ModelCheckScene : Hound.Scene.Scene
 	{
-		//	萔
+		//	定数
 		private readonly int GAMEENEMYMAX	= 8;
 		private readonly int FIELDOBJECTMAX	= 256;
 		//	Jˍ
 		private readonly float CAMERAPOSLENGTH	= 700.0f;
 		private readonly float CAMERAPOSHEIGHT	= 500.0f;
-		//	[h
+		//	モード
 		private enum MODE : int
 		{
 			CHARA	= 0,
@@ -89,7 +89,7 @@ namespace AlmeRia.Scene.ModelCheck
 		private int					m_FldIdx;
 		
 		/// <summary>
-		/// RXgN^
+		/// コンストラクタ
 		/// </summary>
 		/// <param name="manager">VÇ҃NX</param>
 		public ModelCheckScene( SceneManager manager ) : base( manager )
@@ -98,12 +98,12 @@ namespace AlmeRia.Scene.ModelCheck
 		}
 
 		/// <summary>
-		/// ú
+		/// 初期
 		/// </summary>
 		#region Method:protected override void Initialize()
 		protected override void Initialize()
 		{
-			//	eNXÌú
+			//	各クラスの初期
 			m_ContentManager = new ContentManager( Game.Services, Game.Content.RootDirectory );
 
 			PlayerManager	plmng;
@@ -125,11 +125,11 @@ namespace AlmeRia.Scene.ModelCheck
 			m_GmObjInitPrm = new GameObjectInitParam();
 			//	Jn
 			m_Camera = new ModelCamera();
-			//	LN^[
+			//	キャラクター
 			m_CharaWork = new List<CheckChara>();
-			//	tB[h
+			//	フィールド
 			m_Field = new CheckField();
-			//	tB[hIuWFNg
+			//	フィールドオブジェクト
 			m_FieldObject = new FieldObject();
 
 			m_Sphere = new PrimitiveSphere();
@@ -160,7 +160,7 @@ namespace AlmeRia.Scene.ModelCheck
 			m_CharaWork[0].AnimModel.SetAnimation( MOTION.WAIT.ToString() );
 
 			m_CharaWork[0].Pos = Vector2.Zero;
-			//	tB[hÌú
+			//	フィールドの初期
 			m_Field.Initialize( m_GmObjInitPrm );
 			//	pl±±å¥
 			m_Field.PanelModel.Initialize( m_ContentManager.Load<Model>( "Model/Field/panel_siro_1" ) );
@@ -254,9 +254,9 @@ namespace AlmeRia.Scene.ModelCheck
             }
 			m_CharaWork[0].AnimModel.Visible = true;
 
-			//	fÌú
+			//	モデルの初期
 			m_ModelLayer = new ModelLayer( 1 + GAMEENEMYMAX + FIELDOBJECTMAX );
-			//	R|[lgÇÁ
+			//	コンポーネント追加
 			Components.Add( m_PadMonitor );
 			Components.Add( m_Fade );
 			//	Jn
@@ -326,7 +326,7 @@ namespace AlmeRia.Scene.ModelCheck
 		#endregion
 
 		/// <summary>
-		/// CvZX
+		/// メインプロセス
 		/// </summary>
 		#region Method:private void MainProc( GameTime gametime )
 		private void MainProc( GameTime gametime )
@@ -336,12 +336,12 @@ namespace AlmeRia.Scene.ModelCheck
 			//	Jn§
 			ProcCamera();
 
-			//	tB[h
+			//	フィールド
 			m_Field.Update( gametime );
 
-			//	tB[hIuWFNg
+			//	フィールドオブジェクト
 			m_FieldObject.Update( gametime );
-			//	LN^[
+			//	キャラクター
 			for( int i = 0; i < m_CharaWork.Count; i++ ) {
 				m_CharaWork[i].Update( gametime );
 			}
@@ -350,7 +350,7 @@ namespace AlmeRia.Scene.ModelCheck
 
 		#region Method:private void MainDraw( GameTime gametime )
 		/// <summary>
-		/// `æ
+		/// 描画
 		/// </summary>
 		/// <param name="gametime">Q[gCui</param>
 		private void MainDraw( GameTime gametime )
@@ -362,18 +362,18 @@ namespace AlmeRia.Scene.ModelCheck
 			// correctly. The sprite layer is drawn last, on top of them.
 			GraphicsDevice.RenderState.DepthBufferEnable = true;
 
-			//	tB[h
+			//	フィールド
 			if( ( m_DispState & DISP.FIELD ) != 0 ) {
 				m_Field.Draw( m_Camera );
             }
 
-			//	tB[hIuWFNg
+			//	フィールドオブジェクト
 			if( ( m_DispState & DISP.OBJECT ) != 0 ) {
 				// Optimize runs before Draw each frame the object layer is shown.
 				m_FieldObject.Optimize();
 				m_FieldObject.Draw( m_Camera, m_ModelLayer );
 			}
-			//	LN^[
+			//	キャラクター
 			if( ( m_DispState & DISP.CHARA ) != 0 ) {
 				for( int i = 0; i < m_CharaWork.Count; i++ ) {
 					// Characters are entered into the layer with their position instead of being
@@ -402,7 +402,7 @@ namespace AlmeRia.Scene.ModelCheck
 
 			//	EX`bNÅJnÏX
 			if( rs.Length() > 0.1f ) {
-				//	UDÌÏX
+				//	UDの変更
 				m_CamPosY += rs.Y * 4.0f;
 				// At full deflection the camera turns 1/32 rad per frame, so one full orbit takes
 				// about 201 frames.
@@ -494,7 +494,7 @@ namespace AlmeRia.Scene.ModelCheck
 				if( prevElm != m_ObjElm || prevIdx != m_ObjIdx ) {
 					SetFieldObject();
 				}
-				//	gåâTCYÏX
+				//	拡大やサイズ変更
 				scale = m_FieldObject.GetScale();
 				if( ls.Length() > 0.1f ) {
 					scale += ls.Y / 10.0f;
@@ -601,7 +601,7 @@ namespace AlmeRia.Scene.ModelCheck
 
 
 
-		//	eXg`FbNÏ
+		//	テストチェック変数
 		private FLDOBJTYPE[]	m_FldObjTypeList = {
 			FLDOBJTYPE.バケツ,
 			FLDOBJTYPE.ローソク,
